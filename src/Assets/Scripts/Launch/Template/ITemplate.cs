@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Launch.Template
+{
+    interface ITemplate<T>
+    {
+        T GetKey();
+
+        void Init();
+    }
+}

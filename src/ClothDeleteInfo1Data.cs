@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ClothDeleteInfo1Data : TemplateDict <int, ClothDeleteInfo1>
+{
+   
+}

@@ -1,0 +1,8 @@
+public class GameScoreInfoData : TemplateDict<int,GameScoreInfo>
+{
+    public override void Init()
+    {
+        base.Init();
+
+    }
+}

@@ -1,0 +1,7 @@
+public class GiftInfoData : TemplateDict<string, GiftInfo>
+{
+    public override void Init()
+    {
+        base.Init();
+    }
+}

@@ -1,0 +1,8 @@
+public class ItemInfoData : TemplateDict<int,ItemInfo>
+{
+    public override void Init()
+    {
+        base.Init();
+
+    }
+}

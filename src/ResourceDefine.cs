@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.Sprites;
+
+public class ResourceDefine
+{
+    public const string Sounds = "Sounds/";
+    public const string UIPath = "Prefabs/";
+    public const string Image = "Image/";
+    public const string TablePath = "Tables/";
+}

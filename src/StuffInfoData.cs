@@ -1,0 +1,7 @@
+public class StuffInfoData : TemplateDict<string, StuffInfo>
+{
+    public override void Init()
+    {
+        base.Init();
+    }
+}
