@@ -72,7 +72,7 @@ public class AwardPanel : PanelLogic
             }
             BindButton(ClothPanel.FindChild<Button>("CloseBtn"), Close, ButtonAniType.shake);
             BindButton(GiftPanel.FindChild<Button>("CloseBtn"), Close, ButtonAniType.shake);
-            BindButton("Close", Close, ButtonAniType.shake, eventSoundID: 118);
+            BindButton("Close", Close, ButtonAniType.shake, soundIndex: 118);
         }
         else
         {           

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using LogUtil;
 
 public class Block : MonoBehaviour
 {
@@ -40,6 +39,8 @@ public class Block : MonoBehaviour
 		five = 5,
 		six = 6,
 		seven = 7,
+		s = seven,
+		superS = all,
 		all = 8
 	}
 

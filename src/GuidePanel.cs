@@ -25,7 +25,7 @@ public class GuidePanel : PanelLogic {
     private int guideID;
     private int errorClickCount;
 
-    public GuidePanel(string name):base("GuidePanel")
+    public GuidePanel():base("GuidePanel")
     {
     }
 
@@ -161,11 +161,11 @@ public class GuidePanel : PanelLogic {
     public void BindStepOverBtn(UnityAction stepOver)
     {
         stepOverButton.gameObject.SetActive(true);
-        BindButton(stepOverButton, stepOver, delay: 0, ignoreSound: true);
+        BindButton(stepOverButton, stepOver, coolTime: 0);
     }
     public void UnBindStepOverBtn() {
         stepOverButton.gameObject.SetActive(false);
-        BindButton(stepOverButton, null, delay: 0, ignoreSound: true);
+        BindButton(stepOverButton, null, coolTime: 0);
     }
 
     public void BindGuideImage(string imagePath) {

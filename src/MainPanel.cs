@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using DG;
 using DG.Tweening;
 
 public class MainPanel : PanelLogic {
@@ -128,6 +127,7 @@ public class MainPanel : PanelLogic {
     private Dictionary<int, bool> redpointStatefemale;
 
     public MainPanel() : base("MainPanel") { }
+    public const string PanelTag = "MainPanel";
 
     protected void OnInitCloth(GameObject clothPanel) {
         if (Player.instance.SoundOpen == 0) {
@@ -789,7 +789,7 @@ public class MainPanel : PanelLogic {
                     curClothRoot.FindChild("Owned").SetActive(true);
                     curClothRoot.FindChild("Cost").SetActive(false);
 
-                    UIManager.CreatePanel<AwardPanel>(position: curInfo);
+                    UIManager.CreatePanel<AwardPanel>(true, curInfo);
 
                     doingTime.gameObject.SetActive(false);
                     s_hasOwned.gameObject.SetActive(true);
@@ -809,7 +809,7 @@ public class MainPanel : PanelLogic {
                 activeClothRedPoint.TryGetValue(clothID, out curClothRoot);
                 if (!Player.instance.allClothes.Contains(info.ID)) {
                     Player.instance.GetCloth(info, () => {
-                        UIManager.CreatePanel<AwardPanel>(position: info);
+                        UIManager.CreatePanel<AwardPanel>(true, info);
                         SetSlider(selectedLevel);
 
                         if (curClothRoot != null) {
@@ -831,7 +831,7 @@ public class MainPanel : PanelLogic {
             });
         }
         else {
-            UIManager.CreatePanel<MaterialShopPanel>(position: curInfo);
+            UIManager.CreatePanel<MaterialShopPanel>(true, curInfo);
         }
     }
 
@@ -869,7 +869,7 @@ public class MainPanel : PanelLogic {
         }
         else
         {
-            UIManager.CreatePanel<DialogPanel>(position: new object[]{"ShopDialog",curInfo });
+            UIManager.CreatePanel<DialogPanel>(true, "ShopDialog", curInfo);
         }
     }
 
@@ -1293,7 +1293,7 @@ public class MainPanel : PanelLogic {
                             curClothRoot.FindChild("Owned").SetActive(true);
                             curClothRoot.FindChild("Cost").SetActive(false);
 
-                            UIManager.CreatePanel<AwardPanel>(position: curInfo);
+                            UIManager.CreatePanel<AwardPanel>(true, curInfo);
 
                             getBtn.gameObject.SetActive(false);
                             doingTime.gameObject.SetActive(false);
@@ -1339,7 +1339,7 @@ public class MainPanel : PanelLogic {
                 clothRoot.FindChild("Owned").SetActive(true);
                 clothRoot.FindChild("Cost").SetActive(false);
 
-                UIManager.CreatePanel<AwardPanel>(position: info);
+                UIManager.CreatePanel<AwardPanel>(true, info);
 
                 getBtn.gameObject.SetActive(false);
                 doingTime.gameObject.SetActive(false);
@@ -1708,14 +1708,14 @@ public class MainPanel : PanelLogic {
                 long t = UtilTools.LongParse(timeStr, 0);
                 if (t == 0) {
                     PlayerPrefs.SetString("ShareTime", System.DateTime.Now.Ticks.ToString());
-                    UIManager.CreatePanel<AwardPanel>(position: "coin:100");
+                    UIManager.CreatePanel<AwardPanel>(true, "coin:100");
                     Umeng.GA.Bonus(100, Umeng.GA.BonusSource.Source3);
                 }
                 else {
                     System.DateTime time = new System.DateTime(t);
                     if (System.DateTime.Now.Day != time.Day) {
                         PlayerPrefs.SetString("ShareTime", System.DateTime.Now.Ticks.ToString());
-                        UIManager.CreatePanel<AwardPanel>(position: "coin:100");
+                        UIManager.CreatePanel<AwardPanel>(true, "coin:100");
                         Umeng.GA.Bonus(100, Umeng.GA.BonusSource.Source3);
                     }
                 }

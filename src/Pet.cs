@@ -5,10 +5,8 @@
  * and ResetCloth route their changes through the same rules, while AfterInit applies the defaults
  * silently.
  */
-using OnePF;
 using System;
 using System.Collections.Generic;
-using TJGameCore;
 
 public class Pet
 {

@@ -1,11 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using DG.Tweening.Plugins.Options;
 using UnityEngine.Events;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Core.PathCore;
-using DG.Tweening.Plugins;
 
 public class PhotographPanel : PanelLogic
 {
@@ -32,7 +28,7 @@ public class PhotographPanel : PanelLogic
         ShareBtn.transform.DOScale(0.9f, 1f).SetLoops(-1, LoopType.Yoyo);
         BindButton("ShareBtn", ()=> {
             TJSingleton<LORVOTEC>.Instance.AnalyzeEvent("photoshare");
-            TJSingleton<LORVOTEC>.Instance.Share("纽扣的游戏", "纽扣的游戏", Global.ShareImageName);
+            TJSingleton<LORVOTEC>.Instance.Share("纽扣的游戏", "纽扣的游戏", Global.ShareImageName, null);
         });
     } // 界面初始化时调用该函数
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ElvaVo.UI;
-using Dreamteck.Splines;
 using DG.Tweening;
 
 public class ScoreTag : MonoBehaviour

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Core;
 using Debug = UnityEngine.Debug;
 
 /// <summary>
@@ -198,7 +197,7 @@ public class SettlementPanel : PanelLogic
         {
             if (result)
             {
-                UIManager.CreatePanel<AwardPanel>(params_string: "coin:30");
+                UIManager.CreatePanel<AwardPanel>(true, "coin:30");
                 Umeng.GA.Bonus(30, Umeng.GA.BonusSource.Source3);
             }
         });
@@ -284,7 +283,7 @@ public class SettlementPanel : PanelLogic
         {
             gp.HideSelf();
         });
-        UIManager.CreatePanel<MainPanel>(params_string: true);
+        UIManager.CreatePanel<MainPanel>(true, true);
     }
 
     /// <summary>

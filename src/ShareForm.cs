@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ElvaVo.UI;
-using Dreamteck.Splines;
 
 public class ShareForm : MonoBehaviour {
     public Text beatNum;

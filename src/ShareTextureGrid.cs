@@ -1,11 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Gameplay;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using ElvaVo.UI;
-using UnityStandardAssets.ImageEffects;
-using DragonBoneForUnity;
 
 public class ShareTextureGrid : MonoBehaviour {
     public static GameObject PREFAB = null;

@@ -1,4 +1,3 @@
-using LogSystem;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Gameplay;
 using DG.Tweening;
 
 public class SoundManager : MonoBehaviour {

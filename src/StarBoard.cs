@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Dreamteck.Splines;
-using Gameplay;
-using ElvaVo.UI;
 
 public class StarBoard : MonoBehaviour {
     public Text Info;

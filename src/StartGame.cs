@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Gameplay;
-using ElvaVo.UI;
 
 public class StartGame : MonoBehaviour {
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Dreamteck.Splines;
 using DG.Tweening;
-using ElvaVo.UI;
 
 public class TagText : MonoBehaviour {
     public static GameObject PREFAB;

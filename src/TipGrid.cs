@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Gameplay;
 
 
 public class TipGrid : MonoBehaviour {

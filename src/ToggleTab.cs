@@ -1,5 +1,3 @@
-using Assets.Scripts.Flow;
-using LogSystem;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,0 +1,6 @@
+public class PoolManagerUtils
+{
+    public static void Init()
+    {
+    }
+}
