@@ -13,6 +13,7 @@ public static class Game
     {
         DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         UnityEngine.Random.InitState(7);
+        typeof(Launch).Assembly.GetTypes();
         Engine.Start(scene, DataDir);
         Engine.Wait(2);
     }

@@ -254,8 +254,10 @@ namespace UnityEngine
         /// <summary>OnApplicationQuit to every behaviour (as Unity does on quit).</summary>
         public static void Quit()
         {
-            foreach (var mb in behaviours.ToList()) if (!mb.destroyed) Message(mb, "OnApplicationQuit");
+            if (QuitRequested) return;
             QuitRequested = true;
+            foreach (var mb in behaviours.ToList()) if (!mb.destroyed) Message(mb, "OnApplicationQuit");
+            foreach (var g in Roots().ToList()) DestroyNow(g);
         }
         public static void Pause(bool paused)
         {
