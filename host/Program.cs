@@ -1,4 +1,4 @@
-// Does the player's part: loads a scene and takes one command a line (click, drag, key, tap, wait, screen, quit).
+// Does the player's part: loads a scene and takes one command a line (click, drag, type, key, tap, wait, screen, quit).
 using System;
 using System.Globalization;
 using System.IO;
@@ -28,6 +28,7 @@ static class Program
                     var d = rest.Split(' ');
                     Engine.Drag(string.Join(' ', d[..^2]), float.Parse(d[^2], CultureInfo.InvariantCulture), float.Parse(d[^1], CultureInfo.InvariantCulture));
                     break;
+                case "type": var tt = rest.Split(' ', 2); Engine.Type(tt[0], tt.Length > 1 ? tt[1] : ""); break;
                 case "key": Engine.Key(Enum.Parse<KeyCode>(rest)); break;
                 case "tap": Engine.Tap(); break;
                 case "wait":

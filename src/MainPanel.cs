@@ -228,6 +228,7 @@ public class MainPanel : PanelLogic {
         BindFemaleBtns();
 
         SelectClothType(ClothType.Hair, Gender.FEMALE);
+        btnTween = false;
         SelectClothType(ClothType.Hair, Gender.MALE);
 
         InitFemaleCloth();
@@ -326,13 +327,13 @@ public class MainPanel : PanelLogic {
             if (info != null) {
                 femaleCloth[type].GetComponent<RectTransform>().anchoredPosition3D = UtilTools.ParseVector3(info.Position);
                 femaleCloth[type].GetComponent<Canvas>().sortingOrder = info.Sort1;
-                BindAtlasSprite(femaleCloth[type], AtlasManager.instance.GetAtlas(selectedGender, type), info.IconPath, true);
+                BindAtlasSprite(femaleCloth[type], AtlasManager.instance.GetAtlas(Gender.FEMALE, type), info.IconPath, true);
 
                 if (!string.IsNullOrEmpty(info.IconPath2)) {
                     female1Cloth[type].gameObject.SetActive(true);
                     female1Cloth[type].GetComponent<RectTransform>().anchoredPosition3D = UtilTools.ParseVector3(info.Position2);
                     female1Cloth[type].GetComponent<Canvas>().sortingOrder = info.Sort2;
-                    BindAtlasSprite(female1Cloth[type], AtlasManager.instance.GetAtlas(selectedGender, type), info.IconPath2, true);
+                    BindAtlasSprite(female1Cloth[type], AtlasManager.instance.GetAtlas(Gender.FEMALE, type), info.IconPath2, true);
                 }
                 else {
                     female1Cloth[type].gameObject.SetActive(false);

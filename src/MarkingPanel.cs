@@ -266,7 +266,7 @@ public class MarkingPanel : PanelLogic
 
     void Marking()
     {
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < 8; i++)
         {
             if (Player.instance.female.wearing.ContainsKey(i) && Player.instance.female.wearing[i] != 0)
             {

@@ -551,6 +551,7 @@ public class Player{
             {
                 LORVOTEC.Instance.AnalyzeEvent("level_"+MaxLevel, null);
                 MaxLevel += 1;
+                levelUp = true;
                 if (maxLevel == 5) {
                     exp = 1;
                 } else {

@@ -55,7 +55,7 @@ public class StuffHelper
         }
         return hurt;
     }
-    private static Dictionary<int, int> necessaryMa;
+    private static Dictionary<int, int> necessaryMa = new Dictionary<int, int>();
 
     public static void SetNecessary()
     {

@@ -41,7 +41,7 @@ public class ComponentsTests
         if (Isolated.Run(this)) return;
         var atlas = Make<SpriteAtlas>("Atlas");
         foreach (var n in new[] { "Hat_Red", "Hat_Blue" })
-            atlas.mSprites.Add(Sprite.Create(new Texture2D(100, 200) { name = n }, new Rect(0, 0, 100, 200), new Vector2(50, 0)));
+            atlas.mSprites.Add(Sprite.Create(new Texture2D(100, 200) { name = n }, new Rect(0, 0, 100, 200), new Vector2(0.5f, 0)));
         var s = Make<UGUISprite>();
         s.atlas = atlas;
         Assert.Equal("Hat_Red", s.GetComponent<Image>().sprite.name);
@@ -87,5 +87,21 @@ public class ComponentsTests
         var t = Make<Text>("FPS"); t.gameObject.AddComponent<FPS>();
         Engine.Wait(1.1f);
         Assert.Equal("29 fps", t.text);
+    }
+
+    [Fact]
+    public void RotatorsTurnEachFrameAndRanderHelperShowsTarget()
+    {
+        if (Isolated.Run(this)) return;
+        var auto = Make<AutoRotation>(); auto.angle = 100;
+        var self = Make<RotateSelf>();
+        var helper = Make<RanderHelper>();
+        helper.iawImage = Make<RawImage>("Raw");
+        helper.camera = Make<Camera>("Cam");
+        helper.camera.targetTexture = new RenderTexture(8, 8, 16);
+        Engine.Step(); Engine.Step();
+        Assert.Equal(4, auto.transform.eulerAngles.z, 1);
+        Assert.Equal(4, self.transform.eulerAngles.z, 1);
+        Assert.Same(helper.camera.targetTexture, helper.iawImage.texture);
     }
 }

@@ -134,6 +134,7 @@ namespace DG.Tweening
 
         public override Tweener ChangeStartValue(object newStartValue)
         {
+            if (!(newStartValue is T)) { Debug.LogWarning("ChangeStartValue: incorrect newStartValue type (is " + newStartValue?.GetType() + ", should be " + typeof(T) + ")"); return this; }
             start = (T)newStartValue;
             startSet = true;
             return this;

@@ -93,7 +93,7 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width, rect.height, 0));
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture != null ? texture.name : "" };
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
     }
 

@@ -186,6 +186,7 @@ namespace UnityEngine
                 if (y is WaitForSeconds w) co.waitFor = Time.time + w.seconds;
                 else if (y is WaitForSecondsRealtime wr) co.waitFor = -(Time.unscaledTime + wr.seconds) - 1;
                 else co.waitFor = y;
+                if (coroutines.Remove(co)) coroutines.Add(co); // waits ending in one frame resume in the order they began, as in Unity
                 return;
             }
             co.done = true;

@@ -26,8 +26,13 @@ namespace UnityEngine
             SceneManagement.SceneManager.LoadScene(scene);
         }
 
-        /// <summary>The active object of that name or path that a tap would reach, the topmost when several match.</summary>
-        public static GameObject FindActive(string name) => SceneObjects().Where(g => g.activeInHierarchy && Matches(g, name)).LastOrDefault();
+        /// <summary>The active object of that name or path that a tap would reach, the topmost when several match; "NAME#N" the Nth of them in the order they were made.</summary>
+        public static GameObject FindActive(string name)
+        {
+            var n = System.Text.RegularExpressions.Regex.Match(name, @"^(.+)#(\d+)$");
+            var all = SceneObjects().Where(g => g.activeInHierarchy && Matches(g, n.Success ? n.Groups[1].Value : name));
+            return n.Success ? all.ElementAtOrDefault(int.Parse(n.Groups[2].Value) - 1) : all.LastOrDefault();
+        }
 
         /// <summary>Whether Unity's raycast would reach the object: raycaster enabled and no CanvasGroup that lets it through.</summary>
         public static bool Reachable(GameObject g)
@@ -98,7 +103,7 @@ namespace UnityEngine
             return guiClicked != null;
         }
 
-        /// <summary>Presses on the object, moves the pointer to the screen point over some frames, releases.</summary>
+        /// <summary>Presses on the object, moves the pointer to the screen point over some frames, holds it there as long, releases.</summary>
         public static bool Drag(string name, float x, float y)
         {
             var g = FindActive(name);
@@ -112,7 +117,7 @@ namespace UnityEngine
             var drag = Handler<IDragHandler>(g);
             Handler<IBeginDragHandler>(g)?.OnBeginDrag(e);
             const int frames = 10;
-            for (int i = 1; i <= frames; i++)
+            for (int i = 1; i <= 2 * frames; i++)
             {
                 var p = Vector2.Lerp(start, new Vector2(x, y), i / (float)frames);
                 e.delta = p - e.position; e.position = p;
@@ -130,6 +135,14 @@ namespace UnityEngine
 
         /// <summary>Presses and releases a key over two frames.</summary>
         public static void Key(KeyCode k) { Input.Press(k); Step(); Input.Release(k); Step(); }
+
+        /// <summary>Types the text into the InputField of that name, as a player's keyboard does, and ends the edit.</summary>
+        public static bool Type(string name, string text)
+        {
+            var f = FindActive(name)?.GetComponent<InputField>();
+            if (f == null || !Reachable(f.gameObject)) { Debug.Log("[player] no field " + name); return false; }
+            f.text = text; f.onEndEdit.Invoke(text); Step(); return true;
+        }
 
         /// <summary>Presses and releases the mouse at the screen's centre.</summary>
         public static void Tap()

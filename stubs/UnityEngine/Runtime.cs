@@ -158,7 +158,7 @@ namespace UnityEngine
         public static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json)) return null;
-            var o = Activator.CreateInstance(type, true);
+            var o = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             FromJsonOverwrite(json, o);
             return o;
         }

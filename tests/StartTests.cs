@@ -1,0 +1,87 @@
+// J1 start, J2 save and load through a second start (and on pause), J21 quit: the Launch scene as a player runs it.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+    static string Dir => Environment.GetEnvironmentVariable("START_TEST_DIR");
+    static CSData Saved() => (CSData)SaveLoad.LoadData(typeof(CSData));
+
+    [Fact]
+    public void LaunchLoadsTablesAndAtlasesThenOpensMainPanel()
+    {
+        if (Isolated.Run(this)) return;
+        Game.Start();
+        Assert.InRange(int.Parse(Game.Text("LoadingPanel/Text").TrimEnd('%')), 1, 99);
+        Engine.Wait(3);
+        Assert.False(Game.Shows("LoadingPanel"));
+        Assert.True(File.Exists(Path.Combine(Game.DataDir, "Icon.png")) && File.Exists(Path.Combine(Game.DataDir, "ShareImage.png")));
+        Assert.Equal(10, TemplateManager.TemplateDataDic.Count);
+        Assert.NotNull(AtlasManager.instance.GetAtlas(Gender.FEMALE, ClothType.Socks));
+        Assert.Equal("0", Game.Text("CoinAddBtn1"));
+        Assert.True(Game.Shows("WelComePanel"));
+        Assert.Contains(1, Player.instance.downIDs);
+        Game.NoErrors();
+    }
+
+    [Fact]
+    public void QuitSavesThePlayerAndTheNextStartShowsIt()
+    {
+        Environment.SetEnvironmentVariable("START_TEST_DIR", Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N")));
+        Isolated.Run(this, nameof(FirstSession));
+        Isolated.Run(this, nameof(SecondSession));
+    }
+
+    public void FirstSession()
+    {
+        Game.Start(dataDir: Dir);
+        Engine.Wait(3);
+        var p = Player.instance;
+        p.AddCoin(250); p.Exp = 7; p.AddItem("101", 4);
+        p.GetCloth(11011, null);
+        Game.Click("ClothPanel/FemaleBtns/Dress");
+        Game.Click("Viewport/SelectedCloth/ClothPrefab(Clone)");
+        Game.Click("SoundOn");
+        Engine.Quit();
+    }
+
+    public void SecondSession()
+    {
+        Game.Start(dataDir: Dir);
+        Engine.Wait(3);
+        Assert.Equal("250", Game.Text("CoinAddBtn1"));
+        Assert.Equal("7/100", Game.Text("ExpText"));
+        Assert.Equal(4, Player.instance.GetItemNum("101"));
+        Assert.Contains(11011, Player.instance.allClothes);
+        Assert.Equal("F_Dress_11011", Game.Find("ClothPanel/FemaleRoot/Dress").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.False(Game.Shows("ClothPanel/FemaleRoot/Shirt"));
+        Assert.True(Game.Shows("SoundOff"));
+        Assert.False(Game.Shows("WelComePanel"));
+        Game.NoErrors();
+    }
+
+    [Fact]
+    public void EscapeQuitsAndSaves()
+    {
+        if (Isolated.Run(this)) return;
+        Game.Start();
+        Engine.Wait(3);
+        Player.instance.AddCoin(77);
+        Engine.Key(KeyCode.Escape);
+        Assert.True(Engine.QuitRequested);
+        Assert.Equal(77, Saved().coin);
+    }
+
+    [Fact]
+    public void PauseSaves()
+    {
+        if (Isolated.Run(this)) return;
+        Game.Start();
+        Engine.Wait(3);
+        Player.instance.AddCoin(5);
+        Engine.Pause(true);
+        Assert.Equal(5, Saved().coin);
+    }
+}
