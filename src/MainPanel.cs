@@ -730,7 +730,7 @@ public class MainPanel : PanelLogic {
                 s_femaleCloth[type].GetComponent<RectTransform>().anchoredPosition3D = UtilTools.ParseVector3(info.Position);
                 s_femaleCloth[type].GetComponent<Canvas>().sortingOrder = info.Sort1;
 
-                BindAtlasSprite(s_femaleCloth[type], AtlasManager.instance.GetAtlas(selectedGender, type), info.IconPath, true);
+                BindAtlasSprite(s_femaleCloth[type], AtlasManager.instance.GetAtlas(Gender.FEMALE, type), info.IconPath, true);
                 if (id == 10002) {
                     s_femaleCloth[type].GetComponent<UIImage>().isEnabled = true;
                 }
@@ -743,7 +743,7 @@ public class MainPanel : PanelLogic {
                     s_female1Cloth[type].GetComponent<UIImage>().isEnabled = Player.instance.allClothes.Contains(id);
                     s_female1Cloth[type].GetComponent<RectTransform>().anchoredPosition3D = UtilTools.ParseVector3(info.Position2);
                     s_female1Cloth[type].GetComponent<Canvas>().sortingOrder = info.Sort2;
-                    BindAtlasSprite(s_female1Cloth[type], AtlasManager.instance.GetAtlas(selectedGender, type), info.IconPath2, true);
+                    BindAtlasSprite(s_female1Cloth[type], AtlasManager.instance.GetAtlas(Gender.FEMALE, type), info.IconPath2, true);
                 }
                 else {
                     s_female1Cloth[type].gameObject.SetActive(false);

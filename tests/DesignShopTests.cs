@@ -48,10 +48,35 @@ public class DesignShopTests
         Assert.Equal("F_Hair_11001", Game.Find("AwardPanel/ClothPanel/Cloth").GetComponent<Image>().sprite.name);
         Assert.True(Item("清爽马尾").FindChild("Owned").activeSelf);
         Assert.True(Game.Shows("hasOwned"));
+        Assert.Equal("14%", Game.Text("LevelProgress"));
         Assert.Contains(11001, Player.instance.allClothes);
         Assert.Empty(Player.instance.doingClothes);
+        Player.instance.levelUp = true;
         Game.Click("ClothPanel/CloseBtn");
         Assert.False(Game.Shows("AwardPanel"));
+        Assert.Equal("Level Up!", Game.Text("NoticeDialog/info"));
+        Game.NoErrors();
+    }
+
+    [Fact]
+    public void LevelTabsAndArrowsPageThroughTheSuitsAcrossLevels()
+    {
+        if (Isolated.Run(this)) return;
+        OpenShop(0);
+        Assert.False(Game.Shows("LBtn"));
+        Game.Click("RBtn");
+        Assert.Equal("套装拥有0/3", Game.Text("SuitCount"));
+        Game.Click("RBtn");
+        Assert.Equal(("助理收集度", "套装拥有0/3"), (Game.Text("_LevelText"), Game.Text("SuitCount")));
+        Pick("阔腿长裤");
+        Assert.Equal("设计师助理解锁", Game.Text("UnLockText"));
+        Assert.True(Item("阔腿长裤").FindChild("Locked").activeSelf);
+        Game.Click("LBtn");
+        Assert.Equal("学徒收集度", Game.Text("_LevelText"));
+        Assert.True(Item("小花发卡").activeInHierarchy);
+        Game.Click("LevelBtns/Level5");
+        Assert.Equal(("高级收集度", "套装拥有0/4"), (Game.Text("_LevelText"), Game.Text("SuitCount")));
+        Assert.False(Game.Shows("RBtn"));
         Game.NoErrors();
     }
 
@@ -93,6 +118,8 @@ public class DesignShopTests
         Game.Click("coin2");
         Assert.Equal((150, 5), (Player.instance.GetCoinInt(), Player.instance.GetItemNum("103")));
         Game.Click("GiftPanel/CloseBtn");
+        Game.Click(new[] { "Bcoin3", "Bcoin4", "Bcoin5" }.Single(Game.Shows));
+        Assert.Contains("pay failed", Engine.Log);
         Game.Click("PurchaseBtn");
         Game.Click("YesBtn");
         Assert.False(Game.Shows("MaterialShopPanel"));
@@ -119,6 +146,25 @@ public class DesignShopTests
         Assert.StartsWith("饰品所需要的特殊材料", Game.Text("SelectDialog/info"));
         Game.NoErrors();
         Game.Click("YesBtn");
+        Engine.Wait(2);
+        Assert.True(Game.Shows("GamePanel"));
+    }
+
+    [Fact]
+    public void ShopDialogOpensTheMaterialShopOrThePuzzle()
+    {
+        if (Isolated.Run(this)) return;
+        OpenShop(0);
+        var info = TemplateManager.GetTemplateData<ClothInfoData>().GetTemplate(11031);
+        UIManager.CreatePanel<DialogPanel>(true, "ShopDialog", info);
+        Engine.Wait(1);
+        Game.Click("ShopDialog/ShopBtn");
+        Assert.Equal(("条纹衬衫", "合计价格: 240"), (Game.Text("itemName"), Game.Text("down/Text")));
+        Game.Click("MaterialShopPanel/CloseBtn");
+        UIManager.CreatePanel<DialogPanel>(true, "ShopDialog", info);
+        Engine.Wait(1);
+        Game.NoErrors();
+        Game.Click("ShopDialog/LevelBtn");
         Engine.Wait(2);
         Assert.True(Game.Shows("GamePanel"));
     }
