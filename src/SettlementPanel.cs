@@ -291,12 +291,12 @@ public class SettlementPanel : PanelLogic
     /// </summary>
     void Restart()
     {
+        HideSelf();
         PlayerPrefs.SetString("LasetIndexes", string.Empty);
         Global.Reset();
         GamePanel.instance.Reset();
         Plan.Plans[0].Reflash();
         Grid.SaveAll();
-        HideSelf();
     }
 
 
