@@ -69,7 +69,10 @@ public class TimerManager : MonoBehaviour
             {
                 timers.Remove(key);
             }
-            timer.handler(timer.args);
+            if (AsyncTrigger.IsTargetValid(timer.handler.Target))
+            {
+                timer.handler(timer.args);
+            }
         }
     }
 }
