@@ -27,10 +27,7 @@ namespace UnityEngine
             this.width = width; this.height = height;
             pixels = new Color32[Math.Max(0, width * height)];
         }
-        public Color GetPixel(int x, int y) => pixels[y * width + x];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-        public Color[] GetPixels() => pixels.Select(p => (Color)p).ToArray();
-        public void SetPixels(Color[] c) { for (int i = 0; i < pixels.Length && i < c.Length; i++) pixels[i] = c[i]; }
         public void Apply() { }
         /// <summary>Reads from RenderTexture.active; nothing renders here, so the pixels are black.</summary>
         public void ReadPixels(Rect source, int destX, int destY)
@@ -38,7 +35,6 @@ namespace UnityEngine
             for (int y = 0; y < (int)source.height; y++)
                 for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, Color.black);
         }
-        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
 
         public byte[] EncodeToPNG()
         {
@@ -92,7 +88,6 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width, rect.height, 0));
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture != null ? texture.name : "" };
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
     }
@@ -120,7 +115,6 @@ namespace UnityEngine
         public Material(Material m) { shader = m.shader; color = m.color; mainTexture = m.mainTexture; name = m.name; }
         public void SetFloat(string n, float v) { }
         public void SetColor(string n, Color c) { if (n == "_Color") color = c; }
-        public void SetTexture(string n, Texture t) { mainTexture = t; }
     }
     public class Mesh : Object
     {
@@ -128,16 +122,12 @@ namespace UnityEngine
         public Vector2[] uv = new Vector2[0];
         public int[] triangles = new int[0];
         public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; }
-        public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
-        public void MarkDynamic() { }
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public Material material;
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return material == null ? new Material[0] : new[] { material }; } set { material = value.FirstOrDefault(); } }
         public int sortingOrder;
         public string sortingLayerName = "Default";
@@ -147,21 +137,13 @@ namespace UnityEngine
     public class MeshFilter : Component { public Mesh mesh; public Mesh sharedMesh { get { return mesh; } set { mesh = value; } } }
     public class Rigidbody : Component { public bool isKinematic; public bool useGravity = true; }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     /// <summary>A camera renders nothing here; it keeps its settings.</summary>
     public class Camera : Behaviour
     {
         public RenderTexture targetTexture;
-        public bool orthographic = true;
-        public float orthographicSize = 5;
         public float depth;
-        public int cullingMask = -1;
-        public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
         public static Camera main => GameObject.FindWithTag("MainCamera")?.GetComponent<Camera>();
         public void Render() { }
-        public Vector3 WorldToScreenPoint(Vector3 p) => p;
-        public Vector3 ScreenToWorldPoint(Vector3 p) => p;
     }
 
     public class AudioListener : Behaviour { public static float volume = 1; public static bool pause; }
@@ -176,7 +158,6 @@ namespace UnityEngine
         public void Play(ulong delay) { Play(); }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = clip != null; }
         public void PlayOneShot(AudioClip c) { }
         public void PlayOneShot(AudioClip c, float v) { }
     }
@@ -189,24 +170,18 @@ namespace UnityEngine
         public void Play(string state) { currentState = state; }
         public void Play(string state, int layer) { currentState = state; }
         public void Play(string state, int layer, float t) { currentState = state; }
-        public void SetTrigger(string n) { currentState = n; }
-        public void SetBool(string n, bool v) { }
-        public void SetInteger(string n, int v) { }
         public void SetFloat(string n, float v) { }
-        public void Rebind() { }
     }
 
     /// <summary>Draws no particles here: it knows whether it is playing.</summary>
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isStopped => !isPlaying;
         public void Play() { isPlaying = true; }
         public void Play(bool withChildren) { isPlaying = true; }
         public void Stop() { isPlaying = false; }
         public void Stop(bool withChildren) { isPlaying = false; }
         public void Clear() { }
-        public void Simulate(float t) { }
     }
 
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -217,10 +192,6 @@ namespace UnityEngine
         public Camera worldCamera;
         public RenderMode renderMode;
         public string sortingLayerName = "Default";
-        public int sortingLayerID;
-        public float planeDistance = 100;
-        public float scaleFactor = 1;
-        public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
     }
     public class CanvasGroup : Behaviour
     {
@@ -233,7 +204,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
         internal virtual bool Contains(Vector2 p) => false;
     }
     public class BoxCollider2D : Collider2D
@@ -306,10 +276,5 @@ namespace UnityEngine
                 default: return typeof(TextAsset);
             }
         }
-        public static ResourceRequest LoadAsync(string path) => new ResourceRequest { asset = Load(path) };
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { asset = Load<T>(path) };
-        public static void UnloadUnusedAssets() { }
     }
-    public class AsyncOperation : YieldInstruction { public bool isDone => true; public float progress => 1; }
-    public class ResourceRequest : AsyncOperation { public Object asset; }
 }

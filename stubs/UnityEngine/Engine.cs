@@ -57,16 +57,6 @@ namespace UnityEngine
             var m = Method(mb.GetType(), name);
             if (m != null) Call(mb, m, null);
         }
-        public static void Broadcast(string name, params object[] args)
-        {
-            foreach (var mb in behaviours.ToList())
-            {
-                if (mb.destroyed) continue;
-                var m = mb.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args.Select(a => a.GetType()).ToArray(), null);
-                if (m != null) Call(mb, m, args);
-            }
-        }
-
         internal static void ComponentAdded(Component c)
         {
             if (c is MonoBehaviour mb)
@@ -286,8 +276,6 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;

@@ -14,7 +14,6 @@ namespace UnityEngine
         string objName = "";
         public virtual string name { get { return objName; } set { objName = value; } }
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => id;
 
         public static bool operator ==(Object a, Object b)
         {
@@ -30,7 +29,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0); }
         public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) Engine.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!ReferenceEquals(obj, null)) Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             var go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -75,7 +73,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -149,8 +146,6 @@ namespace UnityEngine
             return null;
         }
         public static GameObject FindWithTag(string tag) => Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -195,7 +190,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, onEnabled, started;
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName)
@@ -205,9 +199,7 @@ namespace UnityEngine
         }
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine, null);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, null, routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
         public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);

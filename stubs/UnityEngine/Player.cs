@@ -195,8 +195,6 @@ namespace UnityEngine
         public static GUILayoutOption Height(float h) => new GUILayoutOption();
         public static void BeginHorizontal(params GUILayoutOption[] o) { }
         public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] o) { }
-        public static void EndVertical() { }
         public static void Label(string text, params GUILayoutOption[] o) { }
         public static void Space(float s) { }
     }

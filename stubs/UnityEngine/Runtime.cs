@@ -26,7 +26,6 @@ namespace UnityEngine
         public static void LogError(object m, Object context) => Write("Error: ", m);
         public static void LogErrorFormat(string f, params object[] a) => Write("Error: ", string.Format(f, a));
         public static void LogException(Exception e) => Write("Exception: ", e);
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -37,11 +36,9 @@ namespace UnityEngine
         /// <summary>Set by host/ and tests before a scene loads.</summary>
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-stand-in");
         public static string dataPath => Engine.ResourcesRoot;
-        public static string streamingAssetsPath => Path.Combine(Engine.ResourcesRoot ?? "", "StreamingAssets");
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
         public static int targetFrameRate = 30;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string version => "1.0";
@@ -53,8 +50,6 @@ namespace UnityEngine
     {
         public static int width = 720;
         public static int height = 1280;
-        public static bool fullScreen;
-        public static int sleepTimeout;
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, A = 97, Home = 278, Menu = 319, Mouse0 = 323 }
@@ -65,13 +60,9 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> pendingDown = new HashSet<KeyCode>(), pendingUp = new HashSet<KeyCode>();
         public static Vector3 mousePosition;
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => up.Contains(k);
         public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetMouseButtonDown(int b) => b == 0 && down.Contains(KeyCode.Mouse0);
         public static bool GetMouseButtonUp(int b) => b == 0 && up.Contains(KeyCode.Mouse0);
-        public static bool GetMouseButton(int b) => b == 0 && held.Contains(KeyCode.Mouse0);
-        public static int touchCount => 0;
-        public static bool multiTouchEnabled { get; set; }
         /// <summary>The key goes down at the next frame.</summary>
         public static void Press(KeyCode k) { pendingDown.Add(k); }
         /// <summary>The key comes up at the next frame.</summary>
@@ -124,9 +115,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float def) => Values.TryGetValue(key, out var v) && v is float f ? f : def;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string def) => Values.TryGetValue(key, out var v) && v is string s ? s : def;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public static class JsonUtility
@@ -171,17 +159,13 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name; public int buildIndex; }
     public enum LoadSceneMode { Single, Additive }
     public static class SceneManager
     {
-        static Scene active;
-        public static Scene GetActiveScene() => active;
         public static void LoadScene(string name) => LoadScene(name, LoadSceneMode.Single);
         public static void LoadScene(string name, LoadSceneMode mode)
         {
             if (mode == LoadSceneMode.Single) Engine.UnloadScene();
-            active = new Scene { name = name };
             var root = PrefabLoader.LoadScene(name);
             foreach (var g in root) Engine.Awaken(g);
         }

@@ -43,11 +43,9 @@ namespace UnityEngine
             var v = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
         }
-        public void Translate(Vector3 v) { localPosition += v; }
         public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-        public void LookAt(Transform t) { }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -86,8 +84,6 @@ namespace UnityEngine
             return t;
         }
         public Transform FindChild(string path) => Find(path);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentRef) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (var c in children.ToList()) c.SetParent(null); }
     }
 
     public class RectTransform : Transform
@@ -103,16 +99,6 @@ namespace UnityEngine
         }
         public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-        public Vector2 offsetMin { get; set; }
-        public Vector2 offsetMax { get; set; }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) { if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size; }
-        public enum Axis { Horizontal, Vertical }
-        /// <summary>The rectangle in world (= screen) coordinates.</summary>
-        public Rect WorldRect()
-        {
-            var s = lossyScale; var r = rect; var p = position;
-            return new Rect(p.x + r.x * s.x, p.y + r.y * s.y, r.width * s.x, r.height * s.y);
-        }
     }
 
     public static class RectTransformUtility
@@ -122,7 +108,5 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(screenPoint);
             return true;
         }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => rect.WorldRect().Contains(screenPoint);
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) => rect.WorldRect().Contains(screenPoint);
     }
 }

@@ -35,7 +35,6 @@ namespace UnityEngine.Events
                 Engine.Call(p.target, m, args);
             }
         }
-        public int GetPersistentEventCount() => persistent.Count;
         public void RemoveAllListeners() { ClearRuntime(); }
         protected abstract void ClearRuntime();
         protected static void Run(Action a) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
@@ -79,7 +78,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position, delta, pressPosition;
         public GameObject pointerPress, pointerDrag, pointerEnter;
         public bool dragging;
-        public int clickCount = 1;
         public PointerInputButton button;
         public PointerEventData(EventSystem es) { }
     }
@@ -109,26 +107,19 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public Material material;
         public RectTransform rectTransform => (RectTransform)transform;
         public Canvas canvas => GetComponentInParent<Canvas>();
-        public void SetAllDirty() { }
         public void SetNativeSize() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
     }
     public class MaskableGraphic : Graphic { public bool maskable = true; }
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite;
         Sprite overrideSpriteValue;
         public Sprite overrideSprite { get { return overrideSpriteValue ?? sprite; } set { overrideSpriteValue = value; } }
         public Type type;
-        public FillMethod fillMethod;
-        public float fillAmount = 1;
-        public bool preserveAspect;
         public Texture mainTexture => sprite?.texture;
     }
     public class RawImage : MaskableGraphic { public Texture texture; public Rect uvRect = new Rect(0, 0, 1, 1); }
@@ -136,15 +127,10 @@ namespace UnityEngine.UI
     {
         public string text = "";
         public int fontSize = 14;
-        public TextAnchor alignment;
-        public Font font;
-        public bool supportRichText = true;
-        public float lineSpacing = 1;
     }
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
         public bool IsInteractable()
         {
             if (!interactable) return false;
@@ -169,7 +155,6 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
         public ToggleGroup group;
-        public Graphic graphic;
         [SerializeField] bool m_IsOn;
         public bool isOn
         {
@@ -209,7 +194,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public float normalizedValue { get { return maxValue == minValue ? 0 : (value - minValue) / (maxValue - minValue); } set { this.value = minValue + value * (maxValue - minValue); } }
     }
     public class InputField : Selectable
     {
@@ -219,7 +203,6 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public Text textComponent;
         public Graphic placeholder;
-        public int characterLimit;
         [SerializeField] string m_Text = "";
         public string text { get { return m_Text; } set { m_Text = value ?? ""; if (textComponent != null) textComponent.text = m_Text; onValueChanged.Invoke(m_Text); } }
     }
@@ -233,7 +216,6 @@ namespace UnityEngine.UI
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         [SerializeField] Vector2 m_Normalized;
         public float horizontalNormalizedPosition { get { return m_Normalized.x; } set { normalizedPosition = new Vector2(value, m_Normalized.y); } }
-        public float verticalNormalizedPosition { get { return m_Normalized.y; } set { normalizedPosition = new Vector2(m_Normalized.x, value); } }
         public Vector2 normalizedPosition
         {
             get { return m_Normalized; }
@@ -250,7 +232,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public void StopMovement() { velocity = Vector2.zero; }
     }
     public class GraphicRaycaster : BaseRaycaster { }
     public class CanvasScaler : UIBehaviour { public Vector2 referenceResolution = new Vector2(720, 1280); }
@@ -265,10 +246,4 @@ namespace UnityEngine.UI
     public class RectMask2D : UIBehaviour { }
     public class Shadow : UIBehaviour { public Color effectColor = Color.black; }
     public class Outline : Shadow { }
-}
-
-namespace UnityEngine
-{
-    public class Font : Object { }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 }
