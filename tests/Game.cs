@@ -25,4 +25,7 @@ public static class Game
 
     /// <summary>No exception was logged.</summary>
     public static void NoErrors() => Assert.Empty(Engine.Log.Where(l => l.StartsWith("Exception") || l.StartsWith("Error")));
+
+    /// <summary>No exception or error was logged, beside LORVOTEC's "无可用…" (no ad is ever ready here).</summary>
+    public static void NoErrorsBesideNoAd() => Assert.Empty(Engine.Log.Where(l => (l.StartsWith("Exception") || l.StartsWith("Error")) && !l.StartsWith("Error: 无可用")));
 }

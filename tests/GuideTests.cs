@@ -29,7 +29,6 @@ public class GuideTests
         Game.Click("StartBtn");
     }
 
-    static void NoErrors() => Assert.Empty(Engine.Log.Where(l => (l.StartsWith("Exception") || l.StartsWith("Error")) && !l.StartsWith("Error: 无可用")));
 
     [Fact]
     public void Guide1LeadsFromTheFirstStartToThePuzzleAndCloses()
@@ -42,7 +41,7 @@ public class GuideTests
         Assert.True(Game.Shows("GamePanel"));
         Assert.False(Game.Shows("GuidePanel"));
         Assert.False(Player.instance.guiding);
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -71,7 +70,7 @@ public class GuideTests
         Engine.Wait(1);
         Assert.False(Game.Shows("GuidePanel"));
         Assert.False(Player.instance.guiding);
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -91,6 +90,6 @@ public class GuideTests
         Game.Click("back");
         Game.Click("YesBtn");
         Step("ChangeClothBtn", "TLText", "去换装间试试新衣服吧");
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 }

@@ -40,7 +40,6 @@ public class PuzzleTests
     }
 
     /// <summary>No exception or error was logged, but the ad stand-in's "none ready".</summary>
-    static void NoErrors() => Assert.DoesNotContain(Engine.Log, l => (l.StartsWith("Exception") || l.StartsWith("Error")) && !l.StartsWith("Error: 无可用"));
 
     [Fact]
     public void FirstGameRunsTheTutorialIntoGuide2()
@@ -60,7 +59,7 @@ public class PuzzleTests
         Assert.False(NewPlayer.isNew);
         Assert.True(Game.Shows("RubbishBin"));
         Assert.Contains(2, Player.instance.downIDs);
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -79,7 +78,7 @@ public class PuzzleTests
         Assert.True(Grid.Grids[3, 4].empty && Grid.Grids[4, 7].empty);
         Assert.Equal("6", Game.Text("GamePanel/Score"));
         Assert.True(Plan.Plans[0].blocks[0].gameObject.activeSelf);
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -99,7 +98,7 @@ public class PuzzleTests
         Assert.Equal(1, panel.superStuffCount);
         Assert.True(new[] { (3, 6), (3, 4), (3, 8), (2, 5), (4, 7) }.All(c => Grid.Grids[c.Item1, c.Item2].empty));
         Assert.Equal("1", Game.Text("Star"));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -119,7 +118,7 @@ public class PuzzleTests
         Engine.Wait(1);
         Assert.Equal(T.two, Grid.Grids[3, 4].blockType);
         Assert.Equal(T.one, Grid.Grids[3, 6].blockType);
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -134,7 +133,7 @@ public class PuzzleTests
         Engine.Wait(1);
         Assert.Empty(Grid.Empty);
         Assert.True(Game.Shows("SettlementPanel"));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -156,7 +155,7 @@ public class PuzzleTests
         RubbishBin.GetTimes = 2;
         Game.Click("RubbishBin");
         Assert.Equal("本次游戏已全部使用完", Game.Text("TagText(Clone)"));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -181,7 +180,7 @@ public class PuzzleTests
         Assert.Equal((40, 2, 1), (Global.Score, Global.Star, RubbishBin.BinCount));
         Assert.Equal(node, Plan.Plans[0].node);
         Assert.Equal(types.Take(node.GetLength(0)), Plan.Plans[0].blocks.Take(node.GetLength(0)).Select(b => b.blockType));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -195,7 +194,7 @@ public class PuzzleTests
         Assert.Equal(num, panel.ownedMaterial[id]);
         Assert.True(Game.Shows("Mark1/Geted") && !Game.Shows("Mark2/Geted"));
         Assert.Contains(id.ToString(), PlayerPrefs.GetString("ownedMaterial"));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -217,7 +216,7 @@ public class PuzzleTests
         Engine.Wait(2);
         Assert.True(Game.Shows("GamePanel") && !Game.Shows("LevelPanel"));
         Assert.Equal(3, PlayerPrefs.GetInt("level"));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -233,7 +232,7 @@ public class PuzzleTests
         Engine.Wait(1);
         Assert.True(Game.Shows("MainPanel") && !Game.Shows("GamePanel"));
         Assert.True(File.Exists(Path.Combine(Game.DataDir, "PlayerGridData222.txt")));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -253,7 +252,7 @@ public class PuzzleTests
         Assert.Equal("恭喜获得了女皇套装", Game.Text("GetClothInfo"));
         Assert.Contains(10301, Player.instance.allClothes);
         Assert.False(Game.Shows("GetCloth"));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -271,7 +270,7 @@ public class PuzzleTests
         Assert.Equal(new[] { T.none, T.seven }, seen);
         Game.Click("TipGridForm(Clone)/CloseBtn");
         Assert.False(Game.Shows("TipGridForm(Clone)"));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -297,7 +296,7 @@ public class PuzzleTests
         TryAgainForm.GameGo();
         Engine.Wait(1);
         Assert.Equal(6, Grid.Full.Count);
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -315,6 +314,6 @@ public class PuzzleTests
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(T.five, Grid.Grids[3, 6].blockType);
         Assert.Null(GameObject.Find("StartGame"));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 }

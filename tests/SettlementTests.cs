@@ -24,7 +24,6 @@ public class SettlementTests
         Assert.True(Game.Shows("SettlementPanel"));
     }
 
-    static void NoErrors() => Assert.Empty(Engine.Log.Where(l => (l.StartsWith("Exception") || l.StartsWith("Error")) && !l.StartsWith("Error: 无可用")));
 
     [Fact]
     public void TheFirstGameEndsWithGuide3AndItsRewardsReachThePlayer()
@@ -58,7 +57,7 @@ public class SettlementTests
             Assert.Equal(had[i] + n + (i == 2 ? 8 : i == 3 ? 5 : 0), Player.instance.GetItemNum(ids[i]));
         }
         Assert.Equal("", PlayerPrefs.GetString("ownedMaterial"));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -79,7 +78,7 @@ public class SettlementTests
         Assert.True(!Game.Shows("SettlementPanel") && Game.Shows("Plan"));
         Assert.Equal(100, Global.Score);
         Assert.Equal(0, PlayerPrefs.GetInt("revievcount"));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -92,7 +91,7 @@ public class SettlementTests
         Assert.Equal(37, Grid.Empty.Count);
         Assert.Equal("0", Game.Text("GamePanel/Score"));
         Assert.Equal((8, 2), (Player.instance.GetCoinInt(), Player.instance.GetItemNum("100")));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 
     [Fact]
@@ -112,6 +111,6 @@ public class SettlementTests
         Game.Click("MainBtn");
         Engine.Wait(1);
         Assert.True(Game.Shows("MainPanel") && !Game.Shows("GamePanel"));
-        NoErrors();
+        Game.NoErrorsBesideNoAd();
     }
 }
