@@ -72,9 +72,9 @@ public class CSData : ISerializable
         newCommerGift = info.GetInt32("newCommerGift");
         gameFirstTime = info.GetInt64("gameFirstTime");
 
-        // The first time this runs on a device, PlayerPrefs has no CSFirst flag yet. The loaded
-        // maxLevel and unlockBox are then replaced with 1 and "00000" and the flag is set, so
-        // later loads keep the stored values.
+        // The first time a save is read on a device, PlayerPrefs has no CSFirst flag yet (a new game
+        // sets it in Player.LoadData). The loaded maxLevel and unlockBox are then replaced with 1 and
+        // "00000" and the flag is set, so later loads keep the stored values.
         if (PlayerPrefs.GetInt("CSFirst",0) == 0)
         {
             PlayerPrefs.SetInt("CSFirst", 1);

@@ -542,7 +542,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 Global.MaxType = 8;
                 Global.Star++;
                 GamePanel.instance.superStuffCount++;
-                Effect.CollectMaterial(g.superStuffImg, GamePanel.instance.superStuffTf);
+                Effect.CollectSuperStuff(g.superStuffImg, GamePanel.instance.superStuffTf);
                 g.SetSprite(Block.BlockType.none);
                 Effect.Create3(g.transform.position, Vector3.one * 1.5f);
                 yield return new WaitForSeconds(0.1f);

@@ -582,6 +582,7 @@ public class Player{
         }else
         {
             playerData = new CSData();
+            PlayerPrefs.SetInt("CSFirst", 1);
         }
         NoAD = playerData.noAD;
         NewCommerGift = playerData.newCommerGift;

@@ -73,7 +73,7 @@ public class ShareTextureControl : MonoBehaviour {
     {
         ShareTextureGrid.Refresh();
         instance.Score.text = Global.Score.ToString();
-        instance.Pecent.text = Global.Rate + "%";
+        instance.Pecent.text = GetRankRate() + "%";
         switch (Random.Range(0,10))
         {
             default:

@@ -64,6 +64,9 @@ public class DressUpTests
         Assert.Same(Player.instance.male, Player.instance.activePet);
         Assert.Equal(Game.Find("MaleSelectedPos").transform.position, Game.Find("ClothPanel/MaleRoot").transform.position);
         Assert.True(Game.Shows("NoItem"));
+        Assert.Equal(Game.Find("BtnsOpen").transform.position, Game.Find("MaleBtns").transform.position);
+        Game.Click("MaleBtns/Coat");
+        Assert.True(Game.Shows("NoItem") && Game.Shows("MaleBtns/Coat/Selected") && !Game.Shows("MaleBtns/Hair/Selected"));
         Game.Click("ResetFeamleBtn");
         Assert.Equal("F_Hair_10002", Slot("Hair"));
         Game.Click("ClothPanel/FemaleRoot");

@@ -26,6 +26,7 @@ public class MarkingTests
         Player.instance.ChangeCloth(ClothType.Ornament, 10305);
         Game.Click("MarkingBtn2");
         Assert.Equal("F_Ornament_10305", Game.Find("MarkingPanel/FemaleRoot/Ornament").GetComponent<Image>().sprite.name);
+        Assert.False(Game.Shows("MarkingPanel/FemaleRoot/Socks"));
         Engine.Wait(7);
         Assert.Equal("28400", Game.Text("MarkingPanel/Score"));
         Assert.True(Game.Shows("Rank/S"));

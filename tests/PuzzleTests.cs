@@ -98,6 +98,8 @@ public class PuzzleTests
         Assert.Equal(1, panel.superStuffCount);
         Assert.True(new[] { (3, 6), (3, 4), (3, 8), (2, 5), (4, 7) }.All(c => Grid.Grids[c.Item1, c.Item2].empty));
         Assert.Equal("1", Game.Text("Star"));
+        Engine.Wait(1);
+        Assert.Equal("1", Game.Text("superStuff/Count"));
         Game.NoErrorsBesideNoAd();
     }
 

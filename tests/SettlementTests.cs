@@ -9,9 +9,9 @@ using Xunit;
 public class SettlementTests
 {
     /// <summary>Opens the puzzle past its tutorial, runs setup, then fills the board and lets the game end as a full board does.</summary>
-    static void PlayToTheEnd(Action setup)
+    static void PlayToTheEnd(Action setup, string dataDir = null)
     {
-        Game.Start();
+        Game.Start(dataDir: dataDir);
         PlayerPrefs.SetInt("NewPlayer", 1);
         PlayerPrefs.SetInt("fristStar", 1);
         Engine.Wait(1);
@@ -25,10 +25,18 @@ public class SettlementTests
     }
 
 
+    static string Dir => Environment.GetEnvironmentVariable("SETTLEMENT_TEST_DIR");
+
     [Fact]
-    public void TheFirstGameEndsWithGuide3AndItsRewardsReachThePlayer()
+    public void TheFirstGameEndsWithGuide3AndItsRewardsAndLevelReachThePlayerAcrossARestart()
     {
-        if (Isolated.Run(this)) return;
+        Environment.SetEnvironmentVariable("SETTLEMENT_TEST_DIR", Path.Combine(Path.GetTempPath(), "settlement-test-" + Guid.NewGuid().ToString("N")));
+        Isolated.Run(this, nameof(FirstGame));
+        Isolated.Run(this, nameof(TheLevelItEarnedSurvivesARestart));
+    }
+
+    public void FirstGame()
+    {
         var ids = new[] { "100", "101", "102", "103", "104", "105", "106" };
         int[] had = null;
         PlayToTheEnd(() =>
@@ -36,7 +44,7 @@ public class SettlementTests
             Player.instance.Exp = 95;
             foreach (var s in new[] { 30, 50, 70 }) Global.AddScore(s);
             had = ids.Select(Player.instance.GetItemNum).ToArray();
-        });
+        }, Dir);
         var won = GamePanel.instance.ownedMaterial.ToDictionary(k => k.Key, k => k.Value);
         Assert.NotEmpty(won);
         Assert.Equal(new[] { "0", "5", "1" }, Game.Find("Settlement/Score").GetComponentsInChildren<Text>().Select(t => t.text));
@@ -57,6 +65,16 @@ public class SettlementTests
             Assert.Equal(had[i] + n + (i == 2 ? 8 : i == 3 ? 5 : 0), Player.instance.GetItemNum(ids[i]));
         }
         Assert.Equal("", PlayerPrefs.GetString("ownedMaterial"));
+        Game.NoErrorsBesideNoAd();
+        Engine.Quit();
+    }
+
+    public void TheLevelItEarnedSurvivesARestart()
+    {
+        Game.Start(dataDir: Dir);
+        Engine.Wait(3);
+        Assert.Equal(("设计师助理", "10/300"), (Game.Text("LevelName"), Game.Text("ExpText")));
+        Assert.Equal(2, Player.instance.MaxLevel);
         Game.NoErrorsBesideNoAd();
     }
 
@@ -101,7 +119,10 @@ public class SettlementTests
         PlayToTheEnd(() => { PlayerPrefs.SetInt("SettlementPanel", 1); Global.AddScore(40); });
         var png = File.ReadAllBytes(Directory.GetFiles(Game.DataDir, "ShareTexture.*.png").Single());
         Assert.Equal((640, 1136), (png[18] << 8 | png[19], png[22] << 8 | png[23]));
-        Assert.Equal("40", Game.Text("ShareTextureCanvas/Score"));
+        Assert.Equal(("40", "4%"), (Game.Text("ShareTextureCanvas/Score"), Game.Text("ShareTextureCanvas/Pecent")));
+        Global.Score = 2345;
+        ShareTextureControl.CreateTexture();
+        Assert.Equal("49%", Game.Text("ShareTextureCanvas/Pecent"));
         Assert.True(Game.Shows("HighScore") && !Game.Shows("ShareHighScore"));
         Game.Click("GoOn");
         Assert.Equal(Game.Find("SettlementPanelTarget").GetComponent<RectTransform>().sizeDelta, Game.Find("SettlementPanelShareImage").GetComponent<RectTransform>().sizeDelta);
