@@ -6,6 +6,8 @@ using System.Linq;
 using System.Text;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+// Run: an exception in a script's pointer or drag handler is logged and the player goes on, as in Unity.
+using static UnityEngine.Events.UnityEventBase;
 
 namespace UnityEngine
 {
@@ -72,9 +74,6 @@ namespace UnityEngine
                 if (mb.started && Live(mb)) Message(mb, "OnGUI");
         }
 
-        // An exception in a script's pointer or drag handler is logged and the player goes on, as in Unity.
-        static void Send(Action a) { try { a(); } catch (Exception ex) { Debug.LogException(ex); } }
-
         /// <summary>Taps the object (its Button or pointer handler) or the OnGUI button with that label; false when nothing is reached.</summary>
         public static bool Click(string name)
         {
@@ -87,14 +86,14 @@ namespace UnityEngine
                 Input.mousePosition = pos;
                 Input.Press(KeyCode.Mouse0);
                 Step();
-                Send(() => Handler<IPointerDownHandler>(g)?.OnPointerDown(e));
+                Run(() => Handler<IPointerDownHandler>(g)?.OnPointerDown(e));
                 Input.Release(KeyCode.Mouse0);
                 Step();
-                Send(() => Handler<IPointerUpHandler>(g)?.OnPointerUp(e));
+                Run(() => Handler<IPointerUpHandler>(g)?.OnPointerUp(e));
                 var h = Handler<IPointerClickHandler>(g);
                 if (h == null) { Debug.Log("[player] nothing to tap on " + name); return false; }
                 if (h is Selectable s && !s.IsInteractable()) { Debug.Log("[player] " + name + " is not interactable"); return false; }
-                Send(() => h.OnPointerClick(e));
+                Run(() => h.OnPointerClick(e));
                 Step();
                 return true;
             }
@@ -116,22 +115,22 @@ namespace UnityEngine
             Input.mousePosition = start;
             Input.Press(KeyCode.Mouse0);
             Step();
-            Send(() => Handler<IPointerDownHandler>(g)?.OnPointerDown(e));
+            Run(() => Handler<IPointerDownHandler>(g)?.OnPointerDown(e));
             var drag = Handler<IDragHandler>(g);
-            Send(() => Handler<IBeginDragHandler>(g)?.OnBeginDrag(e));
+            Run(() => Handler<IBeginDragHandler>(g)?.OnBeginDrag(e));
             const int frames = 10;
             for (int i = 1; i <= 2 * frames; i++)
             {
                 var p = Vector2.Lerp(start, new Vector2(x, y), i / (float)frames);
                 e.delta = p - e.position; e.position = p;
                 Input.mousePosition = p;
-                Send(() => drag?.OnDrag(e));
+                Run(() => drag?.OnDrag(e));
                 Step();
             }
             Input.Release(KeyCode.Mouse0);
             Step();
-            Send(() => Handler<IEndDragHandler>(g)?.OnEndDrag(e));
-            Send(() => Handler<IPointerUpHandler>(g)?.OnPointerUp(e));
+            Run(() => Handler<IEndDragHandler>(g)?.OnEndDrag(e));
+            Run(() => Handler<IPointerUpHandler>(g)?.OnPointerUp(e));
             Step();
             return true;
         }

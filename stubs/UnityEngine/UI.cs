@@ -37,7 +37,7 @@ namespace UnityEngine.Events
         }
         public void RemoveAllListeners() { ClearRuntime(); }
         protected abstract void ClearRuntime();
-        protected static void Run(Action a) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
+        protected internal static void Run(Action a) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
     }
 
     [Serializable]
