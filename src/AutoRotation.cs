@@ -1,5 +1,5 @@
 /*
- * Spins the object about its Z axis by angle times fixedDeltaTime every rendered frame.
+ * Spins the object about its Z axis by angle degrees a second.
  */
 using UnityEngine;
 
@@ -7,6 +7,6 @@ public class AutoRotation : MonoBehaviour {
     public float angle;
     // Update is called once per frame
     void Update () {
-        transform.rotation *= Quaternion.Euler(0,0,angle * Time.fixedDeltaTime);
+        transform.rotation *= Quaternion.Euler(0,0,angle * Time.deltaTime);
 	}
 }

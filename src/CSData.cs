@@ -205,11 +205,10 @@ public class SaveLoad
     {
         string path = string.Empty;
         // Each branch's string is joined directly with filename, so it needs a trailing separator.
-        // On Android, ".apk" becomes "/Documents/" and every "app" substring anywhere in the path
-        // is removed; if no ".apk" occurs, no separator is added.
+        // On Android the save lies in the persistent data folder.
         if (Application.platform == RuntimePlatform.Android)
         {
-            return Application.persistentDataPath.Replace(".apk", "/Documents/").Replace("app", "");
+            return Application.persistentDataPath + "/";
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {

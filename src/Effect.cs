@@ -67,7 +67,7 @@ public class Effect : MonoBehaviour
 		e.transform.localScale = scale;
 		e.image.overrideSprite = Grid.ColorSprites[(int)bt];
 		e.image.SetNativeSize ();
-		e.transform.DOScale(Vector3.one * 2, 0.3f).ChangeStartValue(Vector3.one);
+		e.transform.DOScale(scale * 2, 0.3f).ChangeStartValue(scale);
 		e.image.DOColor(Color.clear, 0.3f).ChangeStartValue(Color.white).OnComplete(delegate { e.Remove(); });
 	}
 
@@ -101,7 +101,8 @@ public class Effect : MonoBehaviour
 		t1.PlayBackwards();
 		t2.PlayBackwards();
 		t3.PlayBackwards();
-		t3.OnComplete (delegate {
+		t3.OnRewind (delegate {
+			t3.Kill (false);
 			Destroy(e3.gameObject);});
 		yield return new WaitForSeconds(0.05f);
 		if (e1 != null) {

@@ -15,11 +15,11 @@ public class FPS : MonoBehaviour {
     void Update()
     {
         transform.SetAsLastSibling();
-        if ((t -= Time.deltaTime) <= 0f)
+        if ((t -= Time.unscaledDeltaTime) <= 0f)
         {
             fpsShow.text = fps+" fps";
             fps = 0;
-            t += Time.timeScale;
+            t += 1f;
         }
         else
         {

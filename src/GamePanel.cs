@@ -316,7 +316,7 @@ public class GamePanel : PanelLogic
         else
         {
             currentScoreInfo = new GameScoreInfo();
-            currentScoreInfo.Min = 3101 + (Global.Score - 3100) / 900 * 900;
+            currentScoreInfo.Min = 3101 + (Global.Score - 3101) / 900 * 900;
             currentScoreInfo.Max = currentScoreInfo.Min + 899;
             currentScoreInfo.Points = (currentScoreInfo.Min -1+ 300).ToString() + ';' + (currentScoreInfo.Min-1 + 600).ToString() + ';' + (currentScoreInfo.Min-1 + 900).ToString();
             currentScoreInfo.MCountBase = 3;

@@ -178,7 +178,7 @@ public class Global : MonoBehaviour
 
 	private void OnApplicationFocus(bool state)
 	{
-		if (Global.isGame && state)
+		if (Global.isGame && !state)
 		{
 			Grid.SaveAll ();
 		}

@@ -172,7 +172,7 @@ public class Grid : MonoBehaviour
 	public static void SaveAll()
 	{
 		VersionCode = 1;
-		StreamWriter sw = File.CreateText(PlayerGridDataPath);
+		using StreamWriter sw = File.CreateText(PlayerGridDataPath);
 		sw.WriteLine(Global.Score);
 		sw.WriteLine(Global.Star);
 		sw.WriteLine(Global.ReliveCount);
@@ -193,7 +193,7 @@ public class Grid : MonoBehaviour
 				str += " ";
 			}
 		}
-		sw.WriteLine(str.Trim().Replace(' ', 'n'));
+		sw.WriteLine(str?.Trim().Replace(' ', 'n'));
 		str = null;
 		foreach (Grid grid in Grids)
 		{
@@ -231,7 +231,7 @@ public class Grid : MonoBehaviour
 			Debug.Log("not have file");
 			return;
 		}
-		StreamReader sr = File.OpenText(PlayerGridDataPath);
+		using StreamReader sr = File.OpenText(PlayerGridDataPath);
 		Global.AddScore(int.Parse(sr.ReadLine()));
 		Global.Star = int.Parse(sr.ReadLine());
 		if(VersionCode > 0)

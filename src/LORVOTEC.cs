@@ -388,28 +388,42 @@ public class LORVOTEC : TJSingleton<LORVOTEC>
 		{
 			// The network is chosen by substring, tested in the order Banner, Insert,
 			// Incent/Splash, Video, Native, so a result containing both Banner and Insert goes to
-			// the banner network. Splash results use curIncentIndex because ShowSplash stores its
-			// network there.
+			// the banner network. Splash and Video results use curIncentIndex because ShowSplash
+			// and ShowIncent (the rewarded video) store their network there.
 			if (result.Contains("Banner"))
 			{
-				adsList[curBannerIndex].OnADCallback(result);
+				OnADCallback(curBannerIndex, result);
 			}
 			else if (result.Contains("Insert"))
 			{
-				adsList[curInsertIndex].OnADCallback(result);
+				OnADCallback(curInsertIndex, result);
 			}
 			else if (result.Contains("Incent") || result.Contains("Splash"))
 			{
-				adsList[curIncentIndex].OnADCallback(result);
+				OnADCallback(curIncentIndex, result);
 			}
 			else if (result.Contains("Video"))
 			{
-				adsList[curVideoIndex].OnADCallback(result);
+				OnADCallback(curIncentIndex, result);
 			}
 			else if (result.Contains("Native"))
 			{
-				adsList[curNativeIndex].OnADCallback(result);
+				OnADCallback(curNativeIndex, result);
 			}
+		}
+	}
+
+	// Before any network has shown that kind of ad, the result goes to every network.
+	void OnADCallback(int index, string result)
+	{
+		if (index >= 0)
+		{
+			adsList[index].OnADCallback(result);
+			return;
+		}
+		foreach (AdsBase ads in adsList)
+		{
+			ads.OnADCallback(result);
 		}
 	}
 	#endregion
@@ -912,8 +926,11 @@ public class LORVOTEC : TJSingleton<LORVOTEC>
 	/// <param name="time"></param>
 	public void SetAwakeTime(int time)
 	{
-		// Requires InitAwake to have found AwakeTime; otherwise awakeHint is null.
-		awakeHint.SetTime(time);
+		// Only when InitAwake found AwakeTime; otherwise awakeHint is null.
+		if (awakeHint != null)
+		{
+			awakeHint.SetTime(time);
+		}
 	}
 
 	/// <summary>

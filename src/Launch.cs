@@ -46,7 +46,7 @@ public class Launch:MonoBehaviour {
 
 	private void OnApplicationQuit () {
 
-		LORVOTEC.Instance.AnalyzeEventBegin("Checkpoint");
+		LORVOTEC.Instance.AnalyzeEventEnd("Checkpoint");
         if (Player.instance != null) {
 		    Player.instance.SaveData();
         }

@@ -31,7 +31,7 @@ public class SoundControl : MonoBehaviour {
 			});		
 	}
 
-	public void PlaySoundBG(string s, float _pitch = 0f)
+	public void PlaySoundBG(string s, float _pitch = 1f)
 	{
         if (Player.instance.SoundOpen == 1) return;
 
@@ -51,7 +51,7 @@ public class SoundControl : MonoBehaviour {
 		});
 	}
 
-	public void SetBGPitch(float _pitch = 0f)
+	public void SetBGPitch(float _pitch = 1f)
 	{
         if (Player.instance.SoundOpen == 1) return;
         if (BG == null) {
@@ -72,6 +72,7 @@ public class SoundControl : MonoBehaviour {
 			if (!needToDestroy.isPlaying) {
 				audioSources.Remove (needToDestroy);
 				Destroy (needToDestroy);
+				i--;
 			}
 		}
 	}

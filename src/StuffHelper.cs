@@ -67,7 +67,7 @@ public class StuffHelper
         if (necessaryMa.ContainsKey(id))
         {
             necessaryMa[id] -= count;
-            if (necessaryMa[id] < 0)
+            if (necessaryMa[id] <= 0)
                 necessaryMa.Remove(id);
         }
     }

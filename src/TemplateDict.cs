@@ -42,7 +42,7 @@ public class TemplateDict<K, T> : TemplateData
         List<T> newMData = new List<T>();
         if (text.Contains("="))
         {
-            string[] sArray = text.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] sArray = text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < sArray.Length; i++)
             {
                 T tData = Activator.CreateInstance<T>();

@@ -94,8 +94,9 @@ public class TipGridControl : MonoBehaviour {
         t1.PlayBackwards();
         t2.PlayBackwards();
         t3.PlayBackwards();
-        t3.OnComplete(() =>
+        t3.OnRewind(() =>
         {
+            t3.Kill();
             Destroy(e3.gameObject);
 
         });

@@ -47,7 +47,7 @@ public class TipHand : MonoBehaviour
         {
             scaleTween.Kill();
         }
-        moveTween = transform.DOMove(end, time).ChangeStartValue(start).SetLoops(-1);
+        moveTween = transform.DOMove(end, time).ChangeStartValue(start).SetLoops(loop ? -1 : 1);
     }
     public void DoClick(Vector3 position, float time)
     {

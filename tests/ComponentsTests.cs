@@ -100,7 +100,7 @@ public class ComponentsTests
         helper.camera = Make<Camera>("Cam");
         helper.camera.targetTexture = new RenderTexture(8, 8, 16);
         Engine.Step(); Engine.Step();
-        Assert.Equal(4, auto.transform.eulerAngles.z, 1);
+        Assert.Equal(2 * 100 * Engine.FrameTime, auto.transform.eulerAngles.z, 1); // angle degrees a second
         Assert.Equal(4, self.transform.eulerAngles.z, 1);
         Assert.Same(helper.camera.targetTexture, helper.iawImage.texture);
     }

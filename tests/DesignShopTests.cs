@@ -180,6 +180,9 @@ public class DesignShopTests
         p.AddItem("102", 3); p.AddItem("103", 2);
         Assert.Null(p.GetCanDoCloth());
         Assert.Equal(new Dictionary<int, int> { [101] = 3, [104] = 2 }, p.GetNecessaryMa());
+        StuffHelper.SetNecessary();
+        StuffHelper.RemoveNecessaryMa(104, 2); // a puzzle target gives all of one: only 101 is still forced
+        Assert.All(Enumerable.Range(0, 10).Select(i => StuffHelper.RandomThreeMaterials()), m => Assert.Equal((1, 1), (m[0], m[2])));
         Assert.False(Item("清爽马尾").FindChild("ClothRedPoint").activeSelf);
         p.AddCoin(100);
         Assert.Equal(11001, p.GetCanDoCloth().ID);

@@ -100,6 +100,7 @@ public class PuzzleTests
         Assert.Equal("1", Game.Text("Star"));
         Engine.Wait(1);
         Assert.Equal("1", Game.Text("superStuff/Count"));
+        Assert.False(Game.Shows("Bomb3(Clone)"));
         Game.NoErrorsBesideNoAd();
     }
 
@@ -151,6 +152,9 @@ public class PuzzleTests
         Assert.Equal("看广告恢复3个", Game.Text("RubbishBin/Number"));
         Game.Click("RubbishBin");
         Assert.Contains("激励广告不可用", Engine.Log);
+        // Two ad networks: results that come before any show of their kind reach them without an exception.
+        GameObject.Find("LORVOTEC").SendMessage("OnADCallBack", "BannerLoaded");
+        GameObject.Find("LORVOTEC").SendMessage("OnADCallBack", "VideoReady");
         RubbishBin.GetTimes = 1;
         Game.Click("RubbishBin");
         Assert.Equal(0, RubbishBin.BinCount);
@@ -172,7 +176,7 @@ public class PuzzleTests
         RubbishBin.BinCount = 1;
         var node = (int[,])Plan.Plans[0].node.Clone();
         var types = Plan.Plans[0].blocks.Select(b => b.blockType).ToArray();
-        Grid.SaveAll();
+        Engine.Focus(false); // the app goes to the background: Global saves the board
         Global.Reset();
         Plan.Plans[0].Reflash();
         Grid.LoadAll();
@@ -182,6 +186,9 @@ public class PuzzleTests
         Assert.Equal((40, 2, 1), (Global.Score, Global.Star, RubbishBin.BinCount));
         Assert.Equal(node, Plan.Plans[0].node);
         Assert.Equal(types.Take(node.GetLength(0)), Plan.Plans[0].blocks.Take(node.GetLength(0)).Select(b => b.blockType));
+        Plan.Plans[0].node = null; // no pair dealt: the board is still saved whole
+        Grid.SaveAll();
+        Assert.Equal(7, File.ReadAllLines(Path.Combine(Game.DataDir, "PlayerGridData222.txt")).Length);
         Game.NoErrorsBesideNoAd();
     }
 
@@ -196,6 +203,9 @@ public class PuzzleTests
         Assert.Equal(num, panel.ownedMaterial[id]);
         Assert.True(Game.Shows("Mark1/Geted") && !Game.Shows("Mark2/Geted"));
         Assert.Contains(id.ToString(), PlayerPrefs.GetString("ownedMaterial"));
+        Global.AddScore(4000 - Global.Score); // past the table's last segment, which ends at 3100
+        Engine.Wait(1);
+        Assert.Equal("4000", Game.Text("stuff3/stuffScore"));
         Game.NoErrorsBesideNoAd();
     }
 
@@ -270,6 +280,7 @@ public class PuzzleTests
         Assert.True(Game.Shows("TipGridForm(Clone)"));
         var seen = Enumerable.Range(0, 90).Select(i => { Engine.Step(); return TipGrid.Grids[1, 2].blockType; }).Distinct().OrderBy(t => t);
         Assert.Equal(new[] { T.none, T.seven }, seen);
+        Assert.True(Object.FindObjectsOfType<Effect>().Count(e => e.name == "Bomb3(Clone)") <= 1);
         Game.Click("TipGridForm(Clone)/CloseBtn");
         Assert.False(Game.Shows("TipGridForm(Clone)"));
         Game.NoErrorsBesideNoAd();

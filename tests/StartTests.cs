@@ -27,6 +27,23 @@ public class StartTests
     }
 
     [Fact]
+    public void ATableThatFailsToInitIsLoggedAndLoadingStillFinishes()
+    {
+        if (Isolated.Run(this)) return;
+        RulesTests.InTemp();
+        Directory.CreateDirectory("Resources/Tables");
+        File.WriteAllText("Resources/Tables/SignInfo.asset", "{\"m_Script\": \"SignInfoData\", \"data\": [null]}");
+        Engine.ResourcesRoot = Path.GetFullPath("Resources");
+        var loader = new GameObject("Loader").AddComponent<MiteTo.Dralatra.Templates.TemplateLoader>();
+        loader.AddData("SignInfo");
+        bool done = false;
+        loader.StartLoadResourceScriptObjects(() => done = true);
+        Engine.Wait(0.1f);
+        Assert.True(done);
+        Assert.Contains(Engine.Log, l => l.StartsWith("Error: Init template error! path:Tables/SignInfo"));
+    }
+
+    [Fact]
     public void QuitSavesThePlayerAndTheNextStartShowsIt()
     {
         Environment.SetEnvironmentVariable("START_TEST_DIR", Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N")));

@@ -17,7 +17,7 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal bool autoKill = true, playing = true, backwards, independent, started, complete, killed, nested;
-        internal TweenCallback onComplete, onUpdate, onStepComplete;
+        internal TweenCallback onComplete, onUpdate, onStepComplete, onRewind;
 
         internal Tween(object target, float duration)
         {
@@ -61,7 +61,7 @@ namespace DG.Tweening
             Apply(Evaluate(ease, t));
             Call(onUpdate);
             if (stepped) Call(onStepComplete);
-            if (backwards && pos <= 0) playing = false;
+            if (backwards && pos <= 0 && playing) { playing = false; Call(onRewind); }
             if (end && !wasComplete && !backwards)
             {
                 playing = false;
@@ -182,5 +182,6 @@ namespace DG.Tweening
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
+        public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { t.onRewind = action; return t; }
     }
 }

@@ -250,13 +250,15 @@ namespace UnityEngine
             foreach (var mb in behaviours.ToList()) if (!mb.destroyed) Message(mb, "OnApplicationQuit");
             foreach (var g in Roots().ToList()) DestroyNow(g);
         }
-        public static void Pause(bool paused)
+        public static void Pause(bool paused) => Send("OnApplicationPause", paused);
+        public static void Focus(bool focused) => Send("OnApplicationFocus", focused);
+        static void Send(string method, bool value)
         {
             foreach (var mb in behaviours.ToList())
             {
                 if (mb.destroyed) continue;
-                var m = mb.GetType().GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (m != null) Call(mb, m, new object[] { paused });
+                var m = mb.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (m != null) Call(mb, m, new object[] { value });
             }
         }
 

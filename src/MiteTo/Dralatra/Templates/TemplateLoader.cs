@@ -46,10 +46,14 @@ namespace MiteTo.Dralatra.Templates {
         public IEnumerator LoadResourceScriptObjects()
         {
             // Slots are filled by a shared counter in the order the callbacks arrive, not by
-            // request index, so the marked count always equals the number of tables that loaded
-            // successfully.
+            // request index, so the marked count always equals the number of tables that reported
+            // in, loaded or failed (a failure is logged).
             bool[] loadStatus = new bool[tableNeedtoLoad.Count];
             int index = 0;
+            if (loadStatus.Length == 0)
+            {
+                OnStringFileLoaded(index, loadStatus);
+            }
             for (int i = 0; i < tableNeedtoLoad.Count; i++)
             {
                 string strPath = "Tables/" + tableNeedtoLoad[i];
@@ -71,16 +75,16 @@ namespace MiteTo.Dralatra.Templates {
                                 }
 
                                 item.Init();
-
-                                loadStatus[index] = true;
-                                index++;
-
-                                OnStringFileLoaded(index, loadStatus);
                             }
                             catch (Exception e)
                             {
                                 Debug.LogErrorFormat("Init template error! path:{0}, exception is : \n {1} ", strPath, e.ToString());
                             }
+
+                            loadStatus[index] = true;
+                            index++;
+
+                            OnStringFileLoaded(index, loadStatus);
                         }
                     );
 
@@ -106,8 +110,7 @@ namespace MiteTo.Dralatra.Templates {
                 }
             }
 
-            // Completion fires only when every slot is true, which happens on the last successful
-            // callback.
+            // Completion fires only when every slot is true, which happens on the last callback.
             if ( iLoad == args.Length)
             {
                 if (completeCallback != null)
