@@ -54,7 +54,7 @@ public class UGUISprite :MonoBehaviour
 					mSpriteName = mSprite.name;
 				}	
 
-				if (!string.IsNullOrEmpty(mSpriteName))
+				if (mAtlas != null && !string.IsNullOrEmpty(mSpriteName))
 				{
 					// Re-applies the kept name so the sprite is fetched from the new atlas.
 					string sprite = mSpriteName;

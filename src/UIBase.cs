@@ -159,12 +159,19 @@ public class UIBase : MonoBehaviour
 					tabs[i].m_NoActiveObj.SetActive(false);
 				}
 			}
-			else if (tabs[i].m_NoActiveObj != null)
+			else
 			{
-				tabs[i].m_NoActiveObj.SetActive(true);
+				if (tabs[i].m_TabPanel != null)
+				{
+					tabs[i].m_TabPanel.SetActive(false);
+				}
+				if (tabs[i].m_NoActiveObj != null)
+				{
+					tabs[i].m_NoActiveObj.SetActive(true);
+				}
 			}
 		}
-		if (lastTab != null && lastTab != tab)
+		if (lastTab != null && lastTab != tab && lastTab.m_ActiveObj != null)
 		{
 			Color c = lastTab.m_ActiveObj.color;
 			c.a = 0f;
@@ -231,6 +238,7 @@ public class UIBase : MonoBehaviour
 		if (gameObject == null)
 		{
 			Debug.LogErrorFormat("cannot find child {0} in window {1}", name, base.gameObject.name);
+			return;
 		}
 		Image component = gameObject.GetComponent<Image>();
 		if (component == null)
@@ -356,9 +364,13 @@ public class UIBase : MonoBehaviour
 		if (gameObject == null)
 		{
 			Debug.LogError($"cannot find child {name} in window {base.gameObject.name}");
+			return;
 		}
 		Text component = gameObject.GetComponent<Text>();
-		BindText(component, text);
+		if (component != null)
+		{
+			BindText(component, text);
+		}
 	}
 
 	public void BindSlider(string name, float val)
@@ -367,6 +379,7 @@ public class UIBase : MonoBehaviour
 		if (gameObject == null)
 		{
 			Debug.LogError($"cannot find child {name} in window {base.gameObject.name}");
+			return;
 		}
 		Slider component = gameObject.GetComponent<Slider>();
 		if (component != null)
@@ -390,11 +403,13 @@ public class UIBase : MonoBehaviour
 		if (gameObject == null)
 		{
 			Debug.LogError($"cannot find child {name} in window {base.gameObject.name}");
+			return;
 		}
 		Slider component = gameObject.GetComponent<Slider>();
 		if (component == null)
 		{
 			Debug.Log($"cannot find Slider component for child {name}");
+			return;
 		}
 		component.onValueChanged.AddListener(action);
 	}
@@ -424,11 +439,13 @@ public class UIBase : MonoBehaviour
 		if (gameObject == null)
 		{
 			Debug.LogError($"cannot find child {name} in window {base.gameObject.name}");
+			return;
 		}
 		Toggle component = gameObject.GetComponent<Toggle>();
 		if (component == null)
 		{
 			Debug.Log($"cannot find Toggle component for child {name}");
+			return;
 		}
 		component.onValueChanged.AddListener(action);
 	}
@@ -439,6 +456,7 @@ public class UIBase : MonoBehaviour
 		if (gameObject == null)
 		{
 			Debug.LogError($"cannot find child {name} in window {base.gameObject.name}");
+			return null;
 		}
 		Button component = gameObject.GetComponent<Button>();
 		if (component == null)
@@ -454,6 +472,7 @@ public class UIBase : MonoBehaviour
 		if (gameObject == null)
 		{
 			Debug.LogError($"cannot find child {name} in window {base.gameObject.name}");
+			return null;
 		}
 		Text component = gameObject.GetComponent<Text>();
 		if (component == null)
@@ -559,7 +578,7 @@ public class UIBase : MonoBehaviour
 	{
 		component.atlas = atlas;
 		Sprite sprite = atlas.GetSprite(spiteName);
-		if (realSize)
+		if (realSize && sprite != null)
 		{
 			component.GetComponent<RectTransform>().sizeDelta = sprite.rect.size;
 		}

@@ -161,9 +161,12 @@ public sealed class UIManager : MonoBehaviour
             return;
         }
         PanelLogic panel = null;
-        if (panelMap.TryGetValue(panelName, out panel) && isShow)
+        if (panelMap.TryGetValue(panelName, out panel))
         {
-            panel.Open(showParams);
+            if (isShow)
+            {
+                panel.Open(showParams);
+            }
         }
         else
         {
@@ -188,10 +191,10 @@ public sealed class UIManager : MonoBehaviour
                 topPanels.Remove(panelScript);
                 UpdateTopUILayer();
             }
-            panelMap.Remove(panelScript.panelName);
             panelScript.Close(true);
             if (panelScript.bDestoryOnHide)
             {
+                panelMap.Remove(panelScript.panelName);
                 Destroy(panelScript.gameObject);
             }
         }
@@ -208,7 +211,7 @@ public sealed class UIManager : MonoBehaviour
             }
 			GameObject panelObj = args [0] as GameObject;
 
-			if (!loadingPanels [panelName]) {
+			if (!loadingPanels.TryGetValue (panelName, out bool loading) || !loading) {
 				loadingPanels.Remove (panelName);
 			} else {
 				mInstance.StartCoroutine (mInstance.OnPanelLoaded (panelName, panelObj, isShow, showParams));
@@ -240,6 +243,7 @@ public sealed class UIManager : MonoBehaviour
         else
         {
             Debug.LogWarningFormat("Error:: prefab " + panelName + "  transCam:" + (uiCamera != null ? uiCamera.name : "null"));
+            loadingPanels.Remove(panelName);
         }
         if (trans2D != null)
         {
@@ -254,6 +258,8 @@ public sealed class UIManager : MonoBehaviour
             if (panelScript == null)
             {
                 Debug.LogErrorFormat("panel: {0} is missing it's panellogic.", panelName);
+                loadingPanels.Remove(panelName);
+                Destroy(trans2D);
                 yield break;
             }
             if (loadingPanels.ContainsKey(panelName))

@@ -44,6 +44,25 @@ public class StartTests
     }
 
     [Fact]
+    public void APanelThatExistsIsOpenedAgainNotLoadedTwice()
+    {
+        if (Isolated.Run(this)) return;
+        Game.Start();
+        Engine.Wait(3);
+        Game.Click("LevelBtn");
+        var panel = UIManager.GetPanelScript<LevelPanel>();
+        UIManager.CreatePanel<LevelPanel>(false);
+        Assert.Same(panel, UIManager.GetPanelScript<LevelPanel>());
+        panel.bDestoryOnHide = false;
+        UIManager.HidePanel(panel);
+        UIManager.CreatePanel<LevelPanel>();
+        Engine.Wait(1);
+        Assert.Same(panel, UIManager.GetPanelScript<LevelPanel>());
+        Assert.True(panel.isShowing && Game.Shows("LevelPanel"));
+        Game.NoErrors();
+    }
+
+    [Fact]
     public void QuitSavesThePlayerAndTheNextStartShowsIt()
     {
         Environment.SetEnvironmentVariable("START_TEST_DIR", Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N")));
