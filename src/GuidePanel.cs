@@ -182,8 +182,8 @@ public class GuidePanel : PanelLogic {
         clickTarget.position = GetForceGuidePos(_transform);
     }
     Vector3 GetForceGuidePos(RectTransform _transform) {
-        offSet.x = (_transform.pivot.x-0.5f) * _transform.rect.x*_transform.lossyScale.x;
-        offSet.y = (_transform.pivot.y-0.5f) * _transform.rect.y * _transform.lossyScale.y;
+        offSet.x = (0.5f-_transform.pivot.x) * _transform.rect.width*_transform.lossyScale.x;
+        offSet.y = (0.5f-_transform.pivot.y) * _transform.rect.height * _transform.lossyScale.y;
 
         clickTarget.sizeDelta = _transform.sizeDelta;
         return _transform.position + offSet;

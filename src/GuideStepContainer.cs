@@ -365,6 +365,7 @@ public class GuideStepContainer
         {
             return;
         }
+        tempT = rtransform.GetChild(index);
 
         RectTransform rtransform2 = null;
         if (string.IsNullOrEmpty(path))

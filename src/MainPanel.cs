@@ -218,7 +218,7 @@ public class MainPanel : PanelLogic {
         BindCloth(maleCloth, maleRoot);
         BindCloth(femaleCloth, femaleRoot);
         BindCloth1(female1Cloth, femaleRoot);
-        BindCloth1(male1Cloth, femaleRoot);
+        BindCloth1(male1Cloth, maleRoot);
         BindClothBtns(maleClothBtn, maleBtnRoot);
         BindClothBtns(femaleClothBtn, femaleBtnRoot);
         Player.instance.onSelectedCallBack = OnSelectedChanged;
@@ -436,7 +436,7 @@ public class MainPanel : PanelLogic {
                             });
                         }
                         else {
-                            Player.instance.female.ResetCloth();
+                            Player.instance.activePet.ResetCloth();
                             for (int j = 0; j < suits[index].clothes.Length; j++) {
                                 if (Player.instance.allClothes.Contains(suits[index].clothes[j])) {
                                     ClothInfo clothInfo = TemplateManager.GetTemplateData<ClothInfoData>().GetTemplate(suits[index].clothes[j]);
@@ -753,7 +753,7 @@ public class MainPanel : PanelLogic {
             }
             else {
                 if (id == 11101) {
-                    OnFeMaleClothChanged(ClothType.Hair, 10002);
+                    OnShopFeMaleClothChanged(ClothType.Hair, 10002);
                 }
                 Debug.LogError("ID is Null:" + id);
             }
@@ -1095,9 +1095,9 @@ public class MainPanel : PanelLogic {
         s_clothes.Clear();
 
         s_underSelectedClothes = GetSelected(_index);
-        SetAllCloth();
         GameObject firstCloth = null;
         if (s_underSelectedClothes != null) {
+            SetAllCloth();
             if (s_clothIndex == 0 && s_lastLevel == 1) {
                 lBtn.gameObject.SetActive(false);
             }
@@ -1406,12 +1406,12 @@ public class MainPanel : PanelLogic {
                 else if (Player.instance.allClothes.Contains(info.ID)) {
                     clothRedPoint = false;
                 }
-                else if (!string.IsNullOrEmpty(info.NeedItems)) {
+                else {
                     if (info.Level > Player.instance.MaxLevel) {
                         clothRedPoint = false;
                     }
                     else {
-                        string[] strs = info.NeedItems.Split(';');
+                        string[] strs = (info.NeedItems ?? string.Empty).Split(';');
                         foreach (string item in strs) {
                             string[] cost = item.Split(':');
                             int totalNum = 0;
@@ -1714,7 +1714,7 @@ public class MainPanel : PanelLogic {
                 }
                 else {
                     System.DateTime time = new System.DateTime(t);
-                    if (System.DateTime.Now.Day != time.Day) {
+                    if (System.DateTime.Now.Date != time.Date) {
                         PlayerPrefs.SetString("ShareTime", System.DateTime.Now.Ticks.ToString());
                         UIManager.CreatePanel<AwardPanel>(true, "coin:100");
                         Umeng.GA.Bonus(100, Umeng.GA.BonusSource.Source3);

@@ -54,6 +54,7 @@ public class PhotographPanel : PanelLogic
 
     void ShowScreenShot()
     {
+        ShareImg.transform.DOKill();
         ShareImg.transform.DOScale(0.65f, 0.5f).SetEase(Ease.Linear).SetEase(Ease.InCubic).OnComplete(ShowButton);
         ShareImg.transform.DOMove(new Vector3(ShareImg.transform.position.x, ShareImg.transform.position.y + 0.6f, 10), 0.5f);
     }

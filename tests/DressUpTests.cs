@@ -73,6 +73,12 @@ public class DressUpTests
         Engine.Wait(1);
         Assert.Same(Player.instance.female, Player.instance.activePet);
         Assert.Equal("清爽马尾", Name(1));
+        Game.Click(Item + "#2");
+        Game.Click("ClothPanel/MaleRoot");
+        Engine.Wait(1);
+        Game.Click("MaleBtns/Suit");
+        Game.Click(Item + "#1"); // a suit worn by the male leaves the female's outfit on
+        Assert.Equal("F_Hair_12001", Slot("Hair"));
         Game.NoErrors();
     }
 }

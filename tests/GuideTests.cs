@@ -37,6 +37,13 @@ public class GuideTests
         Game.Start();
         Engine.Wait(3);
         Assert.True(Player.instance.guiding);
+        var target = Game.Find("CloseWelComePanel").GetComponent<RectTransform>();
+        target.pivot = Vector2.zero; // a target pivoted at its corner: ClickTarget lies over its middle
+        Engine.Step();
+        var middle = target.position + new Vector3(target.sizeDelta.x / 2 * target.lossyScale.x, target.sizeDelta.y / 2 * target.lossyScale.y);
+        Assert.True(Vector3.Distance(Game.Find("ClickTarget").transform.position, middle) < 1);
+        target.pivot = new Vector2(0.5f, 0.5f);
+        Engine.Step();
         Guide1();
         Assert.True(Game.Shows("GamePanel"));
         Assert.False(Game.Shows("GuidePanel"));
