@@ -6,6 +6,7 @@ public class TextureRender : MonoBehaviour {
 
     public RawImage iawImage;
     private GameObject cameraObj;
+    private RenderTexture renderTexture;
 
 
     void Start()
@@ -14,7 +15,7 @@ public class TextureRender : MonoBehaviour {
         Camera particleCamera = cameraObj.GetComponent<Camera>();
 
 
-        RenderTexture renderTexture = new RenderTexture(Screen.width, Screen.height, 16);
+        renderTexture = new RenderTexture(Screen.width, Screen.height, 16);
         renderTexture.isPowerOfTwo = true;
         renderTexture.antiAliasing = 1;
         renderTexture.filterMode = FilterMode.Trilinear;
@@ -28,6 +29,15 @@ public class TextureRender : MonoBehaviour {
         StartCoroutine(Play());
 
 
+    }
+
+    void OnDestroy()
+    {
+        if (renderTexture != null)
+        {
+            renderTexture.Release();
+            Destroy(renderTexture);
+        }
     }
 
     IEnumerator Play()
