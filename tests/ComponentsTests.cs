@@ -1,4 +1,4 @@
-// J23: the components, each doing its job on a plain object.
+// The components, each doing its job on a plain object.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

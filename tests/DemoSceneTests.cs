@@ -1,4 +1,4 @@
-// J24 and J25: the SDK test panel (scene Demo) and the Umeng example (scene Example), pressed as a player would.
+// The SDK test panel (scene Demo) and the Umeng example (scene Example), pressed as a player would.
 using System.Linq;
 using UnityEngine;
 using Xunit;

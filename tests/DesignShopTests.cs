@@ -1,4 +1,4 @@
-// J5 design shop (MainPanel's shop page), J6 material shop, J2 refund of deleted clothes; DialogPanel and AwardPanel.
+// The design shop (MainPanel's shop page), the material shop, the refund of deleted clothes; DialogPanel and AwardPanel.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// J4 dress-up on MainPanel's cloth page: part tabs, wearing and taking off, Reset, suits, and the figure swap.
+// Dress-up on MainPanel's cloth page: part tabs, wearing and taking off, Reset, suits, and the figure swap.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

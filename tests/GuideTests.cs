@@ -1,4 +1,4 @@
-// J20 the guides: GuidePanel leads through the Guide table's steps, ends, and a finished guide is saved.
+// The guides: GuidePanel leads through the Guide table's steps, ends, and a finished guide is saved.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// J17 marking the worn outfit, J18 the photograph, and the new player's gift after the first marking.
+// Marking the worn outfit, the photograph, and the new player's gift after the first marking.
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// The hexagon puzzle (J11-J15, J22): GamePanel's board, pair, bin, tutorial, leaving and forms.
+// The hexagon puzzle: GamePanel's board, pair, bin, tutorial, leaving and forms.
 using System.IO;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J10 redeem code: an empty field and a wrong code each show their message; no valid code is used.
+// Redeem code: an empty field and a wrong code each show their message; no valid code is used.
 using UnityEngine;
 using Xunit;
 

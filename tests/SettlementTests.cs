@@ -1,4 +1,4 @@
-// J16: the end of a game (SettlementPanel): rewards, guide 3, revive, restart, the share card and the way back.
+// The end of a game (SettlementPanel): rewards, guide 3, revive, restart, the share card and the way back.
 using System;
 using System.IO;
 using System.Linq;

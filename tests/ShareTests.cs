@@ -1,4 +1,4 @@
-// J19 MainPanel share: the share stand-in fails, so no coins are given.
+// MainPanel share: the share stand-in fails, so no coins are given.
 using UnityEngine;
 using Xunit;
 

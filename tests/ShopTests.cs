@@ -1,4 +1,4 @@
-// J7 coin shop and J8 first pack: payment goes through the stand-in, which answers unpaid unless a test sets it paid.
+// The coin shop and the first pack: payment goes through the stand-in, which answers unpaid unless a test sets it paid.
 using System.Linq;
 using UnityEngine;
 using Xunit;

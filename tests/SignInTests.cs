@@ -1,4 +1,4 @@
-// J9 daily sign-in: after the first game (guide 2) it opens after loading; Get signs the day once and gives the SignInfo reward.
+// Daily sign-in: after the first game (guide 2) it opens after loading; Get signs the day once and gives the SignInfo reward.
 using System;
 using System.IO;
 using System.Linq;

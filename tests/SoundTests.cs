@@ -1,4 +1,4 @@
-// J3: MainPanel's SoundOn / SoundOff switch the music off and on; the choice goes into the save.
+// MainPanel's SoundOn / SoundOff switch the music off and on; the choice goes into the save.
 using UnityEngine;
 using Xunit;
 

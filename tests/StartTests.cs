@@ -1,4 +1,4 @@
-// J1 start, J2 save and load through a second start (and on pause), J21 quit: the Launch scene as a player runs it.
+// Start, save and load through a second start (and on pause), quit: the Launch scene as a player runs it.
 using System;
 using System.IO;
 using UnityEngine;

@@ -1,9 +1,0 @@
-namespace Assets.Scripts.Launch.Template
-{
-    interface ITemplate<T>
-    {
-        T GetKey();
-
-        void Init();
-    }
-}
