@@ -1,4 +1,3 @@
-using Assets.Scripts.Launch.Template;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;

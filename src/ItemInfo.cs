@@ -1,4 +1,3 @@
-using Assets.Scripts.Launch.Template;
 using System;
 using System.Xml.Serialization;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Launch.Template;
 using System;
 using System.Collections.Generic;
 
@@ -103,8 +102,7 @@ public class TemplateDict<K, T> : TemplateData
         {
             lineNum++;
 
-            ITemplate<K> ITemplate = (ITemplate<K>)template;
-            K entry = ITemplate.GetKey();
+            K entry = ((ITemplate<K>)template).GetKey();
             if (InstanceDic.dataMap.ContainsKey(entry))
             {
                 UnityEngine.Debug.LogWarning(string.Format("Dumplicated key {0} at {1} template, row {2}，<color=#FF00000>请相关策划注意！！！</color>", entry, typeof(T).Name, lineNum));
@@ -122,8 +120,7 @@ public class TemplateDict<K, T> : TemplateData
     {
         foreach (var item in data)
         {
-            ITemplate<K> ITemplate = (ITemplate<K>)item;
-            ITemplate.Init();
+            ((ITemplate<K>)item).Init();
         }
     }
 
