@@ -27,13 +27,13 @@ public class AwardPanel : PanelLogic
     /// Index of the entry whose id is "100", or -1 when there is none. That entry's card icon is
     /// narrowed to 0.9 width. If "100" appears more than once, the last one wins.
     /// </summary>
-    int isSuperStuff;
+    int superStuffIndex;
     public AwardPanel() : base("AwardPanel") { }
 
     UGUISprite cloth;
 
     protected override void OnInit() {
-        isSuperStuff = -1;
+        superStuffIndex = -1;
         Item = gameObject.FindChild("Item");
         GiftBG = gameObject.FindChild("GiftBG");
         GiftPanel = gameObject.FindChild("GiftPanel");
@@ -89,7 +89,7 @@ public class AwardPanel : PanelLogic
                     int last = ID.Count - 1;
                     if(ID[last] == "100")
                     {
-                        isSuperStuff = last;
+                        superStuffIndex = last;
                     }
                     if(ID[last] == "coin")
                     {
@@ -173,7 +173,7 @@ public class AwardPanel : PanelLogic
 
             gift.FindChild("Gift").GetComponent<Image>().sprite = Resources.Load<Sprite>("Image/Stuff/" + s);
             gift.GetComponentInChildren<Text>().text = "" + Count[index];
-            if (isSuperStuff == index)
+            if (superStuffIndex == index)
             {
                 gift.FindChild("Gift").transform.localScale = new Vector3(0.9f, 1, 1);
             }

@@ -42,7 +42,7 @@ public class DialogPanel : PanelLogic
             BindButton("LevelBtn", () =>
             {
                 TJSingleton<LORVOTEC>.Instance.AnalyzeEvent("entrance_game");
-                var mainPanel = UIManager.GetPanelScript<MainPanel>() as MainPanel;
+                var mainPanel = UIManager.GetPanelScript<MainPanel>();
                 if (mainPanel != null)
                 {
                     StuffHelper.NeedStuff((ClothInfo) showParams[1]);
@@ -74,7 +74,7 @@ public class DialogPanel : PanelLogic
             
             BindButton("CoinLevelBtn", () =>
             {
-                var mainPanel = UIManager.GetPanelScript<MainPanel>() as MainPanel;
+                var mainPanel = UIManager.GetPanelScript<MainPanel>();
                 if (mainPanel != null)
                 {
                     HideSelf();

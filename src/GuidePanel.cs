@@ -17,7 +17,7 @@ public class GuidePanel : PanelLogic {
 
     private RectTransform clickEff;
     private RectTransform clickTarget;
-    private bool isplayerEff = false;
+    private bool isPlayingEff = false;
     private Vector3 offSet = new Vector3(0, 0, 0);
 
     private RectTransform _TargetTransform;
@@ -60,7 +60,7 @@ public class GuidePanel : PanelLogic {
     {
         contants = new Text[6];
 
-        isplayerEff = false;
+        isPlayingEff = false;
 
         contants[0] = gameObject.FindChild<Text>("TLText");
         contants[1] = gameObject.FindChild<Text>("TRText");
@@ -82,13 +82,12 @@ public class GuidePanel : PanelLogic {
 
         for (int i = 1; i < 5; i++)
         {
-            Button obj = gameObject.FindChild<Button>("Mask"+i);
-            BindButton(obj,  ShowForceTargetEff);
+            BindButton(gameObject.FindChild<Button>("Mask"+i),  ShowForceTargetEff);
         }
     }
     public void ShowForceTargetEff()
     {
-        if (isplayerEff)
+        if (isPlayingEff)
         {
             return;
         }
@@ -104,9 +103,9 @@ public class GuidePanel : PanelLogic {
       
         clickEff.DOScale(1, 0.8f).OnComplete(()=> {
             clickEff.gameObject.SetActive(false);
-            isplayerEff = false;
+            isPlayingEff = false;
         });
-        isplayerEff = true;
+        isPlayingEff = true;
        
     }
     void OnEffectedLoaded(object[] args)

@@ -55,7 +55,7 @@ public class GuideStepContainer
         else
         {
             UIManager.CreatePanel<GuidePanel>(true);
-            UIManager.CallPanelFunc<GuidePanel>((pView, crrs) =>
+            UIManager.CallPanelFunc<GuidePanel>((pView, callArgs) =>
             {
                 if (pView != null)
                 {
@@ -91,7 +91,7 @@ public class GuideStepContainer
         TimerManager.Destroy("GuideDelayTime");
     }
 
-    private void OnGuidePanelOpen2(PanelLogic panel, params object[] args)
+    private void OnGirlTextPanelOpen(PanelLogic panel, params object[] args)
     {
         if (panel == null)
         {
@@ -272,7 +272,7 @@ public class GuideStepContainer
         }
     }
 
-    private void SetGuidepanelText(Vector3 targetPos, float xoffset, float yoffet)
+    private void SetGuidepanelText(Vector3 targetPos, float xoffset, float yoffset)
     {
         if (!string.IsNullOrEmpty(currentStep.Contant))
         {
@@ -280,7 +280,7 @@ public class GuideStepContainer
             {
                 UIManager.CreatePanel<GuidePanel>();
             }
-            UIManager.CallPanelFunc<GuidePanel>(SetText, targetPos, xoffset, yoffet);
+            UIManager.CallPanelFunc<GuidePanel>(SetText, targetPos, xoffset, yoffset);
         }
     }
 
@@ -305,15 +305,15 @@ public class GuideStepContainer
         {
             return;
         }
-        var tempT = objTransform.GetChild(index);
+        var child = objTransform.GetChild(index);
         RectTransform rtransform = null;
         if (string.IsNullOrEmpty(path))
         {
-            rtransform = tempT.gameObject.transform as RectTransform;
+            rtransform = child as RectTransform;
         }
         else
         {
-            rtransform = tempT.gameObject.FindChild<RectTransform>(path);
+            rtransform = child.gameObject.FindChild<RectTransform>(path);
         }
 
         if (rtransform == null)
@@ -342,15 +342,15 @@ public class GuideStepContainer
         {
             return;
         }
-        var tempT = objTransform.GetChild(index);
+        var child = objTransform.GetChild(index);
         RectTransform rtransform = null;
         if (string.IsNullOrEmpty(path))
         {
-            rtransform = tempT.gameObject.transform as RectTransform;
+            rtransform = child as RectTransform;
         }
         else
         {
-            rtransform = tempT.gameObject.FindChild<RectTransform>(path);
+            rtransform = child.gameObject.FindChild<RectTransform>(path);
         }
 
         if (rtransform == null)
@@ -365,16 +365,16 @@ public class GuideStepContainer
         {
             return;
         }
-        tempT = rtransform.GetChild(index);
+        child = rtransform.GetChild(index);
 
         RectTransform rtransform2 = null;
         if (string.IsNullOrEmpty(path))
         {
-            rtransform2 = tempT.gameObject.transform as RectTransform;
+            rtransform2 = child as RectTransform;
         }
         else
         {
-            rtransform2 = tempT.gameObject.FindChild<RectTransform>(path);
+            rtransform2 = child.gameObject.FindChild<RectTransform>(path);
         }
 
         if (rtransform2 == null)
@@ -400,10 +400,10 @@ public class GuideStepContainer
         {
             UIManager.CreatePanel<GuidePanel>();
         }
-        UIManager.CallPanelFunc<GuidePanel>(OnGuidePanelOpen5);
+        UIManager.CallPanelFunc<GuidePanel>(OnImageGuidePanelOpen);
     }
 
-    private void OnGuidePanelOpen5(PanelLogic panel, params object[] args)
+    private void OnImageGuidePanelOpen(PanelLogic panel, params object[] args)
     {
         if (panel == null)
         {

@@ -60,8 +60,7 @@ public class PanelLogic : UIBase
 
     public void UpdateUIFlag()
     {
-        UILayer flag = UIManager.GetPanelLayer(this);
-        UpdateUIFlag(flag);
+        UpdateUIFlag(UIManager.GetPanelLayer(this));
     }
 
     public virtual void Open(params object[] showParams)

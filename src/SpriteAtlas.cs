@@ -35,15 +35,15 @@ public class SpriteAtlas : MonoBehaviour
 	
 	public List<string> GetListOfSprites(string match)
 	{
-		List<string> mNClones = new List<string>();		
+		List<string> names = new List<string>();		
 		for (int i = 0, imax = mSprites.Count; i < imax; ++i)
 		{
 			Sprite sp = mSprites[i];
 			// A case-insensitive exact match ends the search with that single name.
 			if (sp != null && !string.IsNullOrEmpty(sp.name) && string.Equals(match, sp.name, StringComparison.OrdinalIgnoreCase))
 			{
-				mNClones.Add(sp.name);
-				return mNClones;
+				names.Add(sp.name);
+				return names;
 			}
 		}		
 		
@@ -67,9 +67,9 @@ public class SpriteAtlas : MonoBehaviour
 				{
 					if (tl.Contains(keywords[b])) matches++;
 				}
-				if (matches == keywords.Length) mNClones.Add(sp.name);
+				if (matches == keywords.Length) names.Add(sp.name);
 			}
 		}		
-		return mNClones;
+		return names;
 	}
 }

@@ -25,7 +25,7 @@ public class UIBase : MonoBehaviour
 
 	public void BindButton(Button btn_component, UnityAction action, ButtonAniType type = ButtonAniType.shake, bool isClear = true, float coolTime = 0f, int soundIndex = 118)
 	{
-		if (!(btn_component == null))
+		if (btn_component != null)
 		{
 			if (isClear)
 			{
@@ -63,13 +63,13 @@ public class UIBase : MonoBehaviour
 
 	public void BindButton(string name, UnityAction action, ButtonAniType aniType = ButtonAniType.shake, bool isPath = false, bool isClear = false, int soundIndex = 118)
 	{
-		GameObject gameObject = base.gameObject.FindRecursively(name, isPath);
-		if (gameObject == null)
+		GameObject child = gameObject.FindRecursively(name, isPath);
+		if (child == null)
 		{
-			Debug.LogErrorFormat("cannot find child {0} in window {1}", name, base.gameObject.name);
+			Debug.LogErrorFormat("cannot find child {0} in window {1}", name, gameObject.name);
 			return;
 		}
-		Button component = gameObject.GetComponent<Button>();
+		Button component = child.GetComponent<Button>();
 		if (component == null)
 		{
 			Debug.LogFormat("cannot find Button component for child {0}", name);
@@ -234,13 +234,13 @@ public class UIBase : MonoBehaviour
 
 	public void BindImage(string name, string assetPath, bool isPath = false, Action _onLoad = null)
 	{
-		GameObject gameObject = base.gameObject.FindRecursively(name, isPath);
-		if (gameObject == null)
+		GameObject child = gameObject.FindRecursively(name, isPath);
+		if (child == null)
 		{
-			Debug.LogErrorFormat("cannot find child {0} in window {1}", name, base.gameObject.name);
+			Debug.LogErrorFormat("cannot find child {0} in window {1}", name, gameObject.name);
 			return;
 		}
-		Image component = gameObject.GetComponent<Image>();
+		Image component = child.GetComponent<Image>();
 		if (component == null)
 		{
 			Debug.LogFormat("cannot find image component for child {0}", name);
@@ -258,7 +258,7 @@ public class UIBase : MonoBehaviour
 		{
 			ResourceManager.LoadRes(assetPath, delegate(object[] param)
 			{
-				if (!(component == null))
+				if (component != null)
 				{
 					OnImageLoaded((UnityEngine.Object)param[0], new Image[1]
 					{
@@ -278,24 +278,23 @@ public class UIBase : MonoBehaviour
 		for (int i = 0; i < components.Length; i++)
 		{
 			Image image = components[i];
-			if (!(image == null))
+			if (image != null)
 			{
 				if (t is Sprite)
 				{
-					Sprite sprite = t as Sprite;
-					image.sprite = sprite;
+					image.sprite = t as Sprite;
 					image.material = null;
 					continue;
 				}
 				if (t is Texture)
 				{
 					Texture2D texture2D = t as Texture2D;
-					Sprite sprite2 = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero);
+					Sprite sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero);
 					if (realSize)
 					{
 						image.GetComponent<RectTransform>().sizeDelta = new Vector2(texture2D.width, texture2D.height);
 					}
-					image.sprite = sprite2;
+					image.sprite = sprite;
 					continue;
 				}
 				image.sprite = null;
@@ -331,21 +330,21 @@ public class UIBase : MonoBehaviour
 	{
 		if (materialMap != null)
 		{
-			foreach (Image item in materialMap)
+			foreach (Image image in materialMap)
 			{
-				if (item != null)
+				if (image != null)
 				{
-					item.material = null;
+					image.material = null;
 				}
 			}
 		}
 		if (orgMaterialMap != null)
 		{
-			foreach (Image item2 in orgMaterialMap)
+			foreach (Image image in orgMaterialMap)
 			{
-				if (item2 != null)
+				if (image != null)
 				{
-					item2.material = null;
+					image.material = null;
 				}
 			}
 		}
@@ -360,13 +359,13 @@ public class UIBase : MonoBehaviour
 
 	public void BindText(string name, string text, bool isPath = false)
 	{
-		GameObject gameObject = base.gameObject.FindRecursively(name, isPath);
-		if (gameObject == null)
+		GameObject child = gameObject.FindRecursively(name, isPath);
+		if (child == null)
 		{
-			Debug.LogError($"cannot find child {name} in window {base.gameObject.name}");
+			Debug.LogError($"cannot find child {name} in window {gameObject.name}");
 			return;
 		}
-		Text component = gameObject.GetComponent<Text>();
+		Text component = child.GetComponent<Text>();
 		if (component != null)
 		{
 			BindText(component, text);
@@ -375,13 +374,13 @@ public class UIBase : MonoBehaviour
 
 	public void BindSlider(string name, float val)
 	{
-		GameObject gameObject = base.gameObject.FindChild(name, null);
-		if (gameObject == null)
+		GameObject child = gameObject.FindChild(name, null);
+		if (child == null)
 		{
-			Debug.LogError($"cannot find child {name} in window {base.gameObject.name}");
+			Debug.LogError($"cannot find child {name} in window {gameObject.name}");
 			return;
 		}
-		Slider component = gameObject.GetComponent<Slider>();
+		Slider component = child.GetComponent<Slider>();
 		if (component != null)
 		{
 			BindSlider(component, val);
@@ -399,13 +398,13 @@ public class UIBase : MonoBehaviour
 
 	public void BindSlider(string name, UnityAction<float> action)
 	{
-		GameObject gameObject = base.gameObject.FindChild(name, null);
-		if (gameObject == null)
+		GameObject child = gameObject.FindChild(name, null);
+		if (child == null)
 		{
-			Debug.LogError($"cannot find child {name} in window {base.gameObject.name}");
+			Debug.LogError($"cannot find child {name} in window {gameObject.name}");
 			return;
 		}
-		Slider component = gameObject.GetComponent<Slider>();
+		Slider component = child.GetComponent<Slider>();
 		if (component == null)
 		{
 			Debug.Log($"cannot find Slider component for child {name}");
@@ -418,7 +417,7 @@ public class UIBase : MonoBehaviour
 	{
 		if (slider == null)
 		{
-			Debug.LogError($"cannot bind slider for null component in window {base.gameObject.name}");
+			Debug.LogError($"cannot bind slider for null component in window {gameObject.name}");
 			return;
 		}
 		slider.onValueChanged.AddListener(action);
@@ -435,13 +434,13 @@ public class UIBase : MonoBehaviour
 
 	public void BindToggle(string name, UnityAction<bool> action)
 	{
-		GameObject gameObject = base.gameObject.FindChild(name, null);
-		if (gameObject == null)
+		GameObject child = gameObject.FindChild(name, null);
+		if (child == null)
 		{
-			Debug.LogError($"cannot find child {name} in window {base.gameObject.name}");
+			Debug.LogError($"cannot find child {name} in window {gameObject.name}");
 			return;
 		}
-		Toggle component = gameObject.GetComponent<Toggle>();
+		Toggle component = child.GetComponent<Toggle>();
 		if (component == null)
 		{
 			Debug.Log($"cannot find Toggle component for child {name}");
@@ -452,13 +451,13 @@ public class UIBase : MonoBehaviour
 
 	public Button GetButton(string name)
 	{
-		GameObject gameObject = base.gameObject.FindChild(name, null);
-		if (gameObject == null)
+		GameObject child = gameObject.FindChild(name, null);
+		if (child == null)
 		{
-			Debug.LogError($"cannot find child {name} in window {base.gameObject.name}");
+			Debug.LogError($"cannot find child {name} in window {gameObject.name}");
 			return null;
 		}
-		Button component = gameObject.GetComponent<Button>();
+		Button component = child.GetComponent<Button>();
 		if (component == null)
 		{
 			Debug.Log($"cannot find Toggle component for child {name}");
@@ -468,13 +467,13 @@ public class UIBase : MonoBehaviour
 
 	public Text GetText(string name)
 	{
-		GameObject gameObject = base.gameObject.FindChild(name, null);
-		if (gameObject == null)
+		GameObject child = gameObject.FindChild(name, null);
+		if (child == null)
 		{
-			Debug.LogError($"cannot find child {name} in window {base.gameObject.name}");
+			Debug.LogError($"cannot find child {name} in window {gameObject.name}");
 			return null;
 		}
-		Text component = gameObject.GetComponent<Text>();
+		Text component = child.GetComponent<Text>();
 		if (component == null)
 		{
 			Debug.Log($"cannot find Toggle component for child {name}");
@@ -500,7 +499,7 @@ public class UIBase : MonoBehaviour
 		{
 			ResourceManager.LoadRes(assetPath, delegate(object[] param)
 			{
-				if (!(component == null))
+				if (component != null)
 				{
 					OnImageLoadedFitSize((UnityEngine.Object)param[0], new Image[1]
 					{
@@ -526,43 +525,42 @@ public class UIBase : MonoBehaviour
 			}
 			if (t is Sprite)
 			{
-				Sprite sprite = t as Sprite;
-				image.sprite = sprite;
+				image.sprite = t as Sprite;
 				image.material = null;
 				continue;
 			}
 			if (t is Texture)
 			{
 				Texture2D texture2D = t as Texture2D;
-				Sprite sprite2 = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero);
+				Sprite sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero);
 				float width = image.GetComponent<RectTransform>().rect.width;
-				float width2 = 0f;
-				float height = 0f;
+				float fitWidth = 0f;
+				float fitHeight = 0f;
 				if (texture2D.width < texture2D.height)
 				{
-					if (width > (float)texture2D.height)
+					if (width > texture2D.height)
 					{
-						width2 = texture2D.width;
-						height = texture2D.height;
+						fitWidth = texture2D.width;
+						fitHeight = texture2D.height;
 					}
 					else
 					{
-						height = width;
-						width2 = (float)texture2D.width * height / (float)texture2D.height;
+						fitHeight = width;
+						fitWidth = texture2D.width * fitHeight / texture2D.height;
 					}
 				}
-				else if (width > (float)texture2D.width)
+				else if (width > texture2D.width)
 				{
-					width2 = texture2D.width;
-					height = texture2D.height;
+					fitWidth = texture2D.width;
+					fitHeight = texture2D.height;
 				}
 				else
 				{
-					width2 = width;
-					height = (float)texture2D.height * width2 / (float)texture2D.width;
+					fitWidth = width;
+					fitHeight = texture2D.height * fitWidth / texture2D.width;
 				}
-				image.GetComponent<RectTransform>().sizeDelta = new Vector2(width2, height);
-				image.sprite = sprite2;
+				image.GetComponent<RectTransform>().sizeDelta = new Vector2(fitWidth, fitHeight);
+				image.sprite = sprite;
 				continue;
 			}
 			image.sprite = null;
@@ -574,54 +572,54 @@ public class UIBase : MonoBehaviour
 		}
 	}
 
-	public void BindAtlasSprite(UGUISprite component, SpriteAtlas atlas, string spiteName, bool realSize = false)
+	public void BindAtlasSprite(UGUISprite component, SpriteAtlas atlas, string spriteName, bool realSize = false)
 	{
 		component.atlas = atlas;
-		Sprite sprite = atlas.GetSprite(spiteName);
+		Sprite sprite = atlas.GetSprite(spriteName);
 		if (realSize && sprite != null)
 		{
 			component.GetComponent<RectTransform>().sizeDelta = sprite.rect.size;
 		}
-		component.spriteName = spiteName;
+		component.spriteName = spriteName;
 	}
 
-	public void BindAtlasSpriteFitSize(UGUISprite component, SpriteAtlas atlas, string spiteName)
+	public void BindAtlasSpriteFitSize(UGUISprite component, SpriteAtlas atlas, string spriteName)
 	{
 		component.atlas = atlas;
-		Sprite sprite = atlas.GetSprite(spiteName);
+		Sprite sprite = atlas.GetSprite(spriteName);
 		if (sprite == null)
 		{
-			LogSystem.LogError(spiteName + " NotFound in " + atlas.name);
+			LogSystem.LogError(spriteName + " NotFound in " + atlas.name);
 			return;
 		}
 		Rect rect = sprite.rect;
 		float width = component.GetComponent<RectTransform>().rect.width;
-		float width2 = 0f;
-		float height = 0f;
+		float fitWidth = 0f;
+		float fitHeight = 0f;
 		if (rect.width < rect.height)
 		{
 			if (width > rect.height)
 			{
-				width2 = rect.width;
-				height = rect.height;
+				fitWidth = rect.width;
+				fitHeight = rect.height;
 			}
 			else
 			{
-				height = width;
-				width2 = rect.width * height / rect.height;
+				fitHeight = width;
+				fitWidth = rect.width * fitHeight / rect.height;
 			}
 		}
 		else if (width > rect.width)
 		{
-			width2 = rect.width;
-			height = rect.height;
+			fitWidth = rect.width;
+			fitHeight = rect.height;
 		}
 		else
 		{
-			width2 = width;
-			height = rect.height * width2 / rect.width;
+			fitWidth = width;
+			fitHeight = rect.height * fitWidth / rect.width;
 		}
-		component.GetComponent<RectTransform>().sizeDelta = new Vector2(width2, height);
-		component.spriteName = spiteName;
+		component.GetComponent<RectTransform>().sizeDelta = new Vector2(fitWidth, fitHeight);
+		component.spriteName = spriteName;
 	}
 }

@@ -122,8 +122,7 @@ public sealed class UIManager : MonoBehaviour
     }
     public static UILayer GetPresentLayer()
     {
-        PanelLogic temp = panelMap.Values.Last();
-        return GetPanelLayer(temp);
+        return GetPanelLayer(panelMap.Values.Last());
     }
     public static int GetTopPanelIndex(PanelLogic panel)
     {
@@ -233,24 +232,24 @@ public sealed class UIManager : MonoBehaviour
     public IEnumerator OnPanelLoaded(string panelName, GameObject panelObj, bool isShow, object[] showParams)
     {
         PanelLogic panelScript = null;
-        GameObject trans2D = null;
+        GameObject panelInstance = null;
         if (panelObj != null && uiCamera != null)
         {
-            trans2D = Instantiate(panelObj) as GameObject;
-            trans2D.name = panelName;
-            trans2D.transform.AttachTo(uiCamera.transform, true);
+            panelInstance = Instantiate(panelObj);
+            panelInstance.name = panelName;
+            panelInstance.transform.AttachTo(uiCamera.transform, true);
         }
         else
         {
             Debug.LogWarningFormat("Error:: prefab " + panelName + "  transCam:" + (uiCamera != null ? uiCamera.name : "null"));
             loadingPanels.Remove(panelName);
         }
-        if (trans2D != null)
+        if (panelInstance != null)
         {
-            trans2D.SetActive(false);
-            panelScript = trans2D.AddComponent(Type.GetType(panelName)) as PanelLogic;
+            panelInstance.SetActive(false);
+            panelScript = panelInstance.AddComponent(Type.GetType(panelName)) as PanelLogic;
             // 实现动态设置ui camera
-            Canvas canvas = trans2D.GetComponent<Canvas>();
+            Canvas canvas = panelInstance.GetComponent<Canvas>();
             if (canvas != null)
             {
                 canvas.worldCamera = uiCamera;
@@ -259,7 +258,7 @@ public sealed class UIManager : MonoBehaviour
             {
                 Debug.LogErrorFormat("panel: {0} is missing it's panellogic.", panelName);
                 loadingPanels.Remove(panelName);
-                Destroy(trans2D);
+                Destroy(panelInstance);
                 yield break;
             }
             if (loadingPanels.ContainsKey(panelName))
@@ -336,7 +335,7 @@ public sealed class UIManager : MonoBehaviour
     public static bool BPanelRunning<T>() where T : PanelLogic
     {
         GameObject obj = GetPanelGameObject<T>();
-        return obj != null ? true : false;
+        return obj != null;
     }
 
     public static Camera GetCurrentCamera()
@@ -379,14 +378,12 @@ public sealed class UIManager : MonoBehaviour
 
     public static void CallPanelFunc<T>(string funcName, OnCallView callback, params object[] args) where T : PanelLogic
     {
-        Type panelType = typeof(T);
-        CallPanelFunc<T>(panelType.ToString(), funcName, callback, args);
+        CallPanelFunc<T>(typeof(T).ToString(), funcName, callback, args);
     }
 
     public static void CallPanelFunc<T>(OnCallView callback, params object[] args) where T : PanelLogic
     {
-        Type panelType = typeof(T);
-        CallPanelFunc<T>(panelType.ToString(), null, callback, args);
+        CallPanelFunc<T>(typeof(T).ToString(), null, callback, args);
     }
 
     public static void CallPanelFunc<T>(string panelName, string funcName, OnCallView callback, params object[] args) where T : PanelLogic
