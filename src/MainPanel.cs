@@ -81,7 +81,7 @@ public class MainPanel : PanelLogic {
     private GameObject selectedImage;
     private Animator lastSelectedAni;
     private Slider exp;
-    private float expSlider;
+    private float collectedRatio;
     private Text percent;
 
     private GameObject[] items;
@@ -412,11 +412,11 @@ public class MainPanel : PanelLogic {
                     temp.transform.AttachTo(selectedCloth.transform);
                     clothPrefabs.Add(temp);
 
-                    Transform des1 = temp.FindChild<Transform>("Image");
-                    des1.eulerAngles = new Vector3(0, 90, 0);
+                    Transform image = temp.FindChild<Transform>("Image");
+                    image.eulerAngles = new Vector3(0, 90, 0);
                     TimerManager.AddDelayTimer("WaitAni" + i, 0.2f + .05f * (i), (args2) => {
-                        if (des1 != null) {
-                            des1.transform.DORotate(Vector3.zero, 0.2f);
+                        if (image != null) {
+                            image.DORotate(Vector3.zero, 0.2f);
                         }
                     });
                     BindImageFitSize(temp.FindChild<Image>("Image"), "ICON/" + suits[i].SuitIcon);
@@ -452,22 +452,22 @@ public class MainPanel : PanelLogic {
                 noItem.SetActive(false);
             }
             else {
-                List<int> groups = Player.instance.activePet.GetClothByPart(type);
-                if (groups != null) {
+                List<int> clothIds = Player.instance.activePet.GetClothByPart(type);
+                if (clothIds != null) {
 
                     selectedCloth.GetComponent<RectTransform>().anchoredPosition = new Vector2(500, 0);
                     TimerManager.ClearTimerWithPrefix("WaitAni");
                     int i = 0;
                     int id = 0;
                     Player.instance.activePet.wearing.TryGetValue((int)type, out id);
-                    foreach (int clothID in groups) {
+                    foreach (int clothID in clothIds) {
                         i++;
                         GameObject temp = GameObject.Instantiate(clothPrefab);
                         temp.SetActive(true);
                         temp.transform.AttachTo(selectedCloth.transform);
                         clothPrefabs.Add(temp);
-                        Transform des1 = temp.FindChild<Transform>("Image");
-                        des1.eulerAngles = new Vector3(0, 90, 0);
+                        Transform image = temp.FindChild<Transform>("Image");
+                        image.eulerAngles = new Vector3(0, 90, 0);
                         selectedObj.Add(clothID, temp);
                         if (id == clothID) {
                             selectedClothImage.AttachTo(temp.transform);
@@ -475,8 +475,8 @@ public class MainPanel : PanelLogic {
                             selectedClothImage.gameObject.SetActive(true);
                         }
                         TimerManager.AddDelayTimer("WaitAni" + i, 0.2f + .05f * (i), (args2) => {
-                            if (des1 != null) {
-                                des1.transform.DORotate(Vector3.zero, 0.2f);
+                            if (image != null) {
+                                image.DORotate(Vector3.zero, 0.2f);
                             }
                         });
                         ClothInfo data = TemplateManager.GetTemplateData<ClothInfoData>().GetTemplate(clothID);
@@ -491,7 +491,7 @@ public class MainPanel : PanelLogic {
                         }, UIBase.ButtonAniType.shake);
                     }
                 }
-                noItem.SetActive(groups == null);
+                noItem.SetActive(clothIds == null);
             }
         }
     }
@@ -714,7 +714,7 @@ public class MainPanel : PanelLogic {
     }
 
     private void OnShopFeMaleClothChanged(ClothType type, int id) {
-        if ((int)type == 0 && id == 0) {
+        if (type == ClothType.Hair && id == 0) {
             id = 10002;
         }
         if (id == 0) {
@@ -1044,17 +1044,17 @@ public class MainPanel : PanelLogic {
     }
 
     private void SetAllCloth() {
-        for (int i = 0; i <= 7; i++) {
+        for (int i = 0; i <= (int)ClothType.Ornament; i++) {
             OnShopFeMaleClothChanged((ClothType)i, 0);
         }
-        int oc = 0;
+        int ownedCount = 0;
         foreach (ClothInfo info in s_underSelectedClothes) {
             if (Player.instance.allClothes.Contains(info.ID)) {
-                ++oc;
+                ++ownedCount;
             }
             OnShopFeMaleClothChanged((ClothType)info.Type, info.ID);
         }
-        suitCount.text = "套装拥有" + oc + "/" + s_underSelectedClothes.Count;
+        suitCount.text = "套装拥有" + ownedCount + "/" + s_underSelectedClothes.Count;
     }
 
     private void SetPreCloths() {
@@ -1126,11 +1126,11 @@ public class MainPanel : PanelLogic {
                 temp.transform.AttachTo(s_selectedCloth.transform);
                 s_clothes.Add(temp);
 
-                Transform des1 = temp.FindChild<Transform>("Image");
-                des1.eulerAngles = new Vector3(0, 90, 0);
+                Transform image = temp.FindChild<Transform>("Image");
+                image.eulerAngles = new Vector3(0, 90, 0);
                 TimerManager.AddDelayTimer("WaitAniS" + i, 0.2f + .05f * (i), (args2) => {
-                    if (des1 != null) {
-                        des1.transform.DORotate(Vector3.zero, 0.2f);
+                    if (image != null) {
+                        image.DORotate(Vector3.zero, 0.2f);
                     }
                 });
                 activeClothRedPoint.Add(data.ID, temp.FindChild("ClothRedPoint"));
@@ -1200,11 +1200,11 @@ public class MainPanel : PanelLogic {
 
         if (info != null) {
             clothName.text = info.Name;
-            int str1 = UtilTools.IntParse(info.Label1.Split(':')[0].Replace("Label_", string.Empty), 0) - 1;
-            int str2 = UtilTools.IntParse(info.Label2.Split(':')[0].Replace("Label_", string.Empty), 0) - 1;
+            int label1Index = UtilTools.IntParse(info.Label1.Split(':')[0].Replace("Label_", string.Empty), 0) - 1;
+            int label2Index = UtilTools.IntParse(info.Label2.Split(':')[0].Replace("Label_", string.Empty), 0) - 1;
 
             for (int i = 0; i < showTypeRoot.transform.childCount; i++) {
-                showTypeRoot.transform.GetChild(i).gameObject.SetActive((i == str1||i== str2));
+                showTypeRoot.transform.GetChild(i).gameObject.SetActive((i == label1Index||i== label2Index));
             }
             for (int i = 0; i < levels.Length; i++) {
                 levels[i].SetActive(i == info.Level - 1);
@@ -1366,23 +1366,23 @@ public class MainPanel : PanelLogic {
     }
 
 
-    protected void SetSlider(int selectedClothType) {
-        List<ClothInfo> datas = GetSelectedByLevel(selectedClothType);
-        expSlider = 0;
+    protected void SetSlider(int level) {
+        List<ClothInfo> datas = GetSelectedByLevel(level);
+        collectedRatio = 0;
         if (datas == null || datas.Count == 0) {
             exp.DOValue(0f, .5f).OnUpdate(() => {
                 percent.text = (int)(exp.value * 100) + "%";
             });
             return;
         }
-        int c = 0;
+        int ownedCount = 0;
         foreach (ClothInfo info in datas) {
             if (Player.instance.allClothes.Contains(info.ID)) {
-                c++;
+                ownedCount++;
             }
         }
-        expSlider = (float)((float)c / (float)datas.Count);
-        exp.DOValue(expSlider, .5f).OnUpdate(() => {
+        collectedRatio = (float)ownedCount / datas.Count;
+        exp.DOValue(collectedRatio, .5f).OnUpdate(() => {
             percent.text = (int)(exp.value * 100) + "%";
         });
     }
@@ -1444,10 +1444,7 @@ public class MainPanel : PanelLogic {
 
     public void CheckClothByGender()
     {
-        bool anyRedPoint = false;
-        bool redPointFemale = false;
-        redPointFemale = CheckAllClothRedPoint(TemplateManager.GetTemplateData<ClothInfoData>().femaleCloth, ref redpointStatefemale);
-        anyRedPoint = redPointFemale;
+        bool anyRedPoint = CheckAllClothRedPoint(TemplateManager.GetTemplateData<ClothInfoData>().femaleCloth, ref redpointStatefemale);
 
         shopRedPoint.SetActive(anyRedPoint);
         refeshLRBtnState();
@@ -1460,7 +1457,7 @@ public class MainPanel : PanelLogic {
 
     private void CheckBox()
     {
-        if (expSlider != 1f)
+        if (collectedRatio != 1f)
         {
             DialogPanel.ShowDialog("NoticeDialog", "提示", "搜集度达到100%才可以领取哦！");
             return;
@@ -1500,7 +1497,7 @@ public class MainPanel : PanelLogic {
         soundOff = gameObject.FindChild<Button>("SoundOff");
         soundOn = gameObject.FindChild<Button>("SoundOn");
         welComePanel = gameObject.FindChild("WelComePanel");
-        ScrollView = gameObject.FindChild("ClothPanel").FindChild("Scroll View");
+        clothScrollView = gameObject.FindChild("ClothPanel").FindChild("Scroll View");
         MaleBtns = gameObject.FindChild("MaleBtns");
         FemaleBtns = gameObject.FindChild("FemaleBtns");
         TopBG = gameObject.FindChild("TopBG");
@@ -1518,7 +1515,7 @@ public class MainPanel : PanelLogic {
                 if (count > 5)
                 {
                     aniRoot.enabled = true;
-                    shakeImage.GetComponent<Button>().interactable = false;
+                    shakeImage.interactable = false;
                 }
             });
         }, UIBase.ButtonAniType.shake, false);
@@ -1734,19 +1731,19 @@ public class MainPanel : PanelLogic {
         DialogPanel.ShowDialog("NoticeDialog", "提示", "下一等级：" + info.Name + "\n玩纽扣消除游戏可以提升等级哦！\n每10点分数会获得1点经验哦！\n等级提高了可以解锁更多衣服！");
     }
 
-    private void SetExp(Text _expText, Text __name, Slider __expSlider) {
-        int key = (Player.instance.MaxLevel);
+    private void SetExp(Text expLabel, Text levelName, Slider expBar) {
+        int key = Player.instance.MaxLevel;
         LevelInfo info = TemplateManager.GetTemplateData<LevelInfoData>().GetTemplate(key);
         if (key == 5) {
-            _expText.text = "MAX";
-            __name.text = info.Name;
-            __expSlider.value = 1;
+            expLabel.text = "MAX";
+            levelName.text = info.Name;
+            expBar.value = 1;
             return;
         }
 
-        __name.text = info.Name;
-        __expSlider.value = (float)((float)(Player.instance.Exp) / info.MaxExp);
-        _expText.text = Player.instance.Exp + "/" + info.MaxExp;
+        levelName.text = info.Name;
+        expBar.value = (float)Player.instance.Exp / info.MaxExp;
+        expLabel.text = Player.instance.Exp + "/" + info.MaxExp;
     }
 
     private void SetSoundState(int state) {
@@ -1757,7 +1754,7 @@ public class MainPanel : PanelLogic {
     private SliderControl scrollView;
     private GameObject m_maleRoot;
     private GameObject m_femaleRoot;
-    private GameObject ScrollView;
+    private GameObject clothScrollView;
     private GameObject MaleBtns;
     private GameObject FemaleBtns;
     private GameObject TopBG;
@@ -1919,7 +1916,7 @@ public class MainPanel : PanelLogic {
         Vector3 FemaleShotPos = new Vector3(femaleSelectedPos.transform.position.x + 0.7f, femaleSelectedPos.transform.position.y, 10f);
         Vector3 ShadowShotPos = new Vector3(Shadow.transform.position.x + 0.7f, Shadow.transform.position.y, 10f);
 
-        ScrollView.transform.DOMove(new Vector3(ScrollView.transform.position.x, ScrollView.transform.position.y - 3f, 0f), 0.5f);
+        clothScrollView.transform.DOMove(new Vector3(clothScrollView.transform.position.x, clothScrollView.transform.position.y - 3f, 0f), 0.5f);
         MaleBtns.transform.DOMove(new Vector3(MaleBtns.transform.position.x + 3f, MaleBtns.transform.position.y , 0f), 0.5f);
         FemaleBtns.transform.DOMove(new Vector3(FemaleBtns.transform.position.x + 3f, FemaleBtns.transform.position.y, 0f), 0.5f);
         TopBG.transform.DOMove(new Vector3(TopBG.transform.position.x, TopBG.transform.position.y + 3f, 0f), 0.5f);
@@ -1970,8 +1967,7 @@ public class MainPanel : PanelLogic {
     public void StartGame() {
         Player.instance.CheckEntergameAD();
         PlayerPrefs.SetInt("HasRecord", 1);
-        GraphicRaycaster gr = GetComponent<GraphicRaycaster>();
-        gr.enabled = false;
+        GetComponent<GraphicRaycaster>().enabled = false;
         scrollView.GetComponent<ScrollRect>().horizontal = false;
         if (scrollView.mTargetValue != 0.5f) {
             SetTargetValue(.5f);

@@ -18,7 +18,7 @@ public class MarkingPanel : PanelLogic
     GameObject RankB;
     GameObject RankC;
     GameObject Type;
-    Text type;
+    Text typeText;
     List<GameObject> pos;
     int[] scores;
     Dictionary<ClothType, UGUISprite> femaleCloth;
@@ -61,7 +61,7 @@ public class MarkingPanel : PanelLogic
         RankB = Rank.FindChild("B");
         RankC = Rank.FindChild("C");
         Type = gameObject.FindChild("Type");
-        type = Type.FindChild<Text>("type");
+        typeText = Type.FindChild<Text>("type");
         scoreText = gameObject.FindChild("Score").GetComponentInChildren<Text>();
         BindButton("BackBtn", delegate ()
         {
@@ -141,7 +141,7 @@ public class MarkingPanel : PanelLogic
         {
             Vector2 posVec2 = pos[i].GetComponent<RectTransform>().anchoredPosition;
             seq.Insert(i * 0.2f, pos[i].GetComponent<CanvasGroup>().DOFade(1f, 0.3f).ChangeStartValue(0f));
-            seq.Insert(i * 0.2f, pos[i].GetComponent<RectTransform>().DOAnchorPos(new Vector2(posVec2.x, posVec2.y), 0.8f).ChangeStartValue(new Vector2(posVec2.x, posVec2.y - 150)));
+            seq.Insert(i * 0.2f, pos[i].GetComponent<RectTransform>().DOAnchorPos(posVec2, 0.8f).ChangeStartValue(new Vector2(posVec2.x, posVec2.y - 150)));
             seq.Insert(i * 0.2f + 1.5f, pos[i].GetComponent<CanvasGroup>().DOFade(0f, 0.3f));
             seq.Insert(i * 0.2f + 1.5f, pos[i].GetComponent<RectTransform>().DOAnchorPos(new Vector2(posVec2.x, posVec2.y + 150), 0.8f));
         }
@@ -225,7 +225,7 @@ public class MarkingPanel : PanelLogic
             RankC.transform.DOScale(Vector3.one, 0.5f).ChangeStartValue(new Vector3(3, 3, 1)).SetEase(Ease.InCubic).OnComplete(() =>
             {
                 Type.SetActive(true);
-                type.text = Player.instance.LabeltoString(maxType);
+                typeText.text = Player.instance.LabeltoString(maxType);
             });
         }
         else if (score <= 18000)
@@ -234,7 +234,7 @@ public class MarkingPanel : PanelLogic
             RankB.transform.DOScale(Vector3.one, 0.5f).ChangeStartValue(new Vector3(3, 3, 1)).SetEase(Ease.InCubic).OnComplete(() =>
             {
                 Type.SetActive(true);
-                type.text = Player.instance.LabeltoString(maxType);
+                typeText.text = Player.instance.LabeltoString(maxType);
             });
         }
         else if (score <= 27000)
@@ -243,7 +243,7 @@ public class MarkingPanel : PanelLogic
             RankA.transform.DOScale(Vector3.one, 0.5f).ChangeStartValue(new Vector3(3, 3, 1)).SetEase(Ease.InCubic).OnComplete(() =>
             {
                 Type.SetActive(true);
-                type.text = Player.instance.LabeltoString(maxType);
+                typeText.text = Player.instance.LabeltoString(maxType);
             });
         }
         else
@@ -252,7 +252,7 @@ public class MarkingPanel : PanelLogic
             RankS.transform.DOScale(Vector3.one, 0.5f).ChangeStartValue(new Vector3(3, 3, 1)).SetEase(Ease.InCubic).OnComplete(() =>
             {
                 Type.SetActive(true);
-                type.text = Player.instance.LabeltoString(maxType);
+                typeText.text = Player.instance.LabeltoString(maxType);
             });
         }
         StartCoroutine(Shot());

@@ -166,9 +166,9 @@ public class MaterialShopPanel : PanelLogic
         {
             int index = i;
             string name = "coin" + i.ToString();
-            GameObject cakename = gameObject.FindChild(name);
-            BindButton(cakename.FindChild<Button>("less"), () => { ChangeCount(index, "less"); }, UIBase.ButtonAniType.shake, true);
-            BindButton(cakename.FindChild<Button>("more"), () => { ChangeCount(index, "more"); }, UIBase.ButtonAniType.shake, true);
+            GameObject coinRow = gameObject.FindChild(name);
+            BindButton(coinRow.FindChild<Button>("less"), () => { ChangeCount(index, "less"); }, UIBase.ButtonAniType.shake, true);
+            BindButton(coinRow.FindChild<Button>("more"), () => { ChangeCount(index, "more"); }, UIBase.ButtonAniType.shake, true);
         }
     }
     void ChangeCount(int index, string btnName)
