@@ -121,7 +121,6 @@ public class Global : MonoBehaviour
 
 	public static void AddScore(int s)
 	{
-		int old = Global.Score;
 		Global.Score += s;
 		if (Global.scoreChange != null)
 		{
@@ -143,7 +142,6 @@ public class Global : MonoBehaviour
 
 		if (Grid.Grids != null)
 		{
-			bool play = false;
 			//重置放置点
 			Grid g;
 			Grid[,] grids = Grid.Grids;
@@ -156,7 +154,6 @@ public class Global : MonoBehaviour
 					g = grids[i, j];
 					if (g != null && g.empty == false)
 					{
-						play = true;
 						Effect.Create2(g.blockType, g.transform.position);
 					}
 				}

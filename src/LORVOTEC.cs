@@ -150,9 +150,9 @@ public class LORVOTEC : TJSingleton<LORVOTEC>
 	{
 		// GetValue(null) reads static fields; a public instance field here would throw, and Init
 		// would log the print error instead.
-		var sdkData = typeof(SDKData).GetFields();
+		var sdkFields = typeof(SDKData).GetFields();
 		string sdkMsg = "\n#################### 以下是SDK信息 ####################\n";
-		foreach (var field in sdkData)
+		foreach (var field in sdkFields)
 		{
 			sdkMsg += string.Format("### {0}: {1}\n", DataType.GetDataTypeName(field.Name), typeof(SDKData).GetField(field.Name).GetValue(null));
 		}
@@ -392,29 +392,29 @@ public class LORVOTEC : TJSingleton<LORVOTEC>
 			// and ShowIncent (the rewarded video) store their network there.
 			if (result.Contains("Banner"))
 			{
-				OnADCallback(curBannerIndex, result);
+				ForwardADCallback(curBannerIndex, result);
 			}
 			else if (result.Contains("Insert"))
 			{
-				OnADCallback(curInsertIndex, result);
+				ForwardADCallback(curInsertIndex, result);
 			}
 			else if (result.Contains("Incent") || result.Contains("Splash"))
 			{
-				OnADCallback(curIncentIndex, result);
+				ForwardADCallback(curIncentIndex, result);
 			}
 			else if (result.Contains("Video"))
 			{
-				OnADCallback(curIncentIndex, result);
+				ForwardADCallback(curIncentIndex, result);
 			}
 			else if (result.Contains("Native"))
 			{
-				OnADCallback(curNativeIndex, result);
+				ForwardADCallback(curNativeIndex, result);
 			}
 		}
 	}
 
 	// Before any network has shown that kind of ad, the result goes to every network.
-	void OnADCallback(int index, string result)
+	void ForwardADCallback(int index, string result)
 	{
 		if (index >= 0)
 		{

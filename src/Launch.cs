@@ -13,7 +13,7 @@ public class Launch:MonoBehaviour {
     public static string ImagePath;
 
     void Awake() {
-		Application.targetFrameRate = (int)45;
+		Application.targetFrameRate = 45;
         gameObject.AddComponent<TimerManager>();
         PoolManagerUtils.Init();
         UIManager.Init();

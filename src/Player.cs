@@ -60,11 +60,11 @@ public class Player{
     public Dictionary<string,int> GetClothNeedItems(ClothInfo clothInfo)
     {
         Dictionary<string,int> retDict = new Dictionary<string, int>();
-        string[] cs = clothInfo.NeedItems.Split(';');
-        foreach (var item in cs)
+        string[] needs = clothInfo.NeedItems.Split(';');
+        foreach (var item in needs)
         {
-            string[] items = item.Split(':');
-            retDict [items [0]] = items[1].IntParse();
+            string[] need = item.Split(':');
+            retDict [need [0]] = need[1].IntParse();
         }
 
         return retDict;
@@ -242,10 +242,10 @@ public class Player{
         else
             doingClothes = JsonUtility.FromJson<Serialization<int,long>>(playerData.doingClothes).ToDictionary();
         
-        foreach (var clothId in doingClothes) {
-            if(TemplateManager.GetTemplateData<ClothDeleteInfo1Data>().HasTemplate(clothId.Key))
+        foreach (var doingCloth in doingClothes) {
+            if(TemplateManager.GetTemplateData<ClothDeleteInfo1Data>().HasTemplate(doingCloth.Key))
             {
-                deletedCloth.Add(clothId.Key);
+                deletedCloth.Add(doingCloth.Key);
             }
 
         }
@@ -287,21 +287,21 @@ public class Player{
         MainPanel mainPanel = UIManager.GetPanelScript<MainPanel>();
         foreach (var info in doingClothes)
         {
-            ClothInfo clothFinished = TemplateManager.GetTemplateData<ClothInfoData>().GetTemplate(info.Key);
-            LevelInfo levelInfo = TemplateManager.GetTemplateData<LevelInfoData>().GetTemplate(clothFinished.Level);
-            long temp = levelInfo.ClothCostTime*10000000 - (DateTime.Now.Ticks - info.Value);
-            if (temp <= 0)
+            ClothInfo clothInfo = TemplateManager.GetTemplateData<ClothInfoData>().GetTemplate(info.Key);
+            LevelInfo levelInfo = TemplateManager.GetTemplateData<LevelInfoData>().GetTemplate(clothInfo.Level);
+            long remainingTicks = levelInfo.ClothCostTime*10000000 - (DateTime.Now.Ticks - info.Value);
+            if (remainingTicks <= 0)
             {
                 completeList.Add(info.Key);
             }
 
-            if (clothFinished != null)
+            if (clothInfo != null)
             {
                 if (mainPanel != null && _timeCallBack != null) {
-                    _timeCallBack(info.Key, temp/10000000);
+                    _timeCallBack(info.Key, remainingTicks/10000000);
                 } else {
-                    if (temp <= 0) {
-                        GetCloth(clothFinished, null);
+                    if (remainingTicks <= 0) {
+                        GetCloth(clothInfo, null);
                     }
                 }
             }
@@ -319,13 +319,13 @@ public class Player{
 
     public long GetTime(int clothID)
     {
-        ClothInfo clothFinished = TemplateManager.GetTemplateData<ClothInfoData>().GetTemplate(clothID);
-        LevelInfo levelInfo = TemplateManager.GetTemplateData<LevelInfoData>().GetTemplate(clothFinished.Level);
+        ClothInfo clothInfo = TemplateManager.GetTemplateData<ClothInfoData>().GetTemplate(clothID);
+        LevelInfo levelInfo = TemplateManager.GetTemplateData<LevelInfoData>().GetTemplate(clothInfo.Level);
 
         long time = 0;
         doingClothes.TryGetValue(clothID, out time);
-        long temp = levelInfo.ClothCostTime * 10000000 - (DateTime.Now.Ticks - time);
-        return temp / 10000000;
+        long remainingTicks = levelInfo.ClothCostTime * 10000000 - (DateTime.Now.Ticks - time);
+        return remainingTicks / 10000000;
     }
     #endregion
 
@@ -357,8 +357,7 @@ public class Player{
                         instance.items.TryGetValue(need[0], out num);
                         if (need.Length == 2)
                         {
-                            bool fuckif = num >= need[1].IntParse();
-                            itemEnough = itemEnough && fuckif;
+                            itemEnough = itemEnough && num >= need[1].IntParse();
                         }
                     }
 
@@ -402,8 +401,7 @@ public class Player{
                     instance.items.TryGetValue(need[0], out num);
                     if (need.Length == 2) {
 
-                        bool fuckif = num >= need[1].IntParse();
-                        itemEnough = itemEnough && fuckif;
+                        itemEnough = itemEnough && num >= need[1].IntParse();
                     }
                 }
 
@@ -476,7 +474,7 @@ public class Player{
 
     void InitTimmer()
     {
-        TimerManager.AddTimerRepeat("CheckDoingCloth", 0.1f, new TimerManager.TimerManagerHandler(CheckDoingClothOver));
+        TimerManager.AddTimerRepeat("CheckDoingCloth", 0.1f, CheckDoingClothOver);
     }
     
     public long GameFirstTime;//初次玩游戏的时间
@@ -956,7 +954,7 @@ public class Player{
                 gmp.SetGuide();
             return;
         }
-        GuideStepContainer step = new GuideStepContainer(steps[index],()=>{
+        new GuideStepContainer(steps[index],()=>{
             index++;
             CheckGuide(steps);
         });
