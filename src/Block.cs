@@ -84,7 +84,7 @@ public class Block : MonoBehaviour
 	}
 
 	public void ShowImg(){
-		materialImg.transform.localPosition = new Vector3 (0, 0f, 0);
+		materialImg.transform.localPosition = Vector3.zero;
 		materialImg.SetActive (true);
 	}
 

@@ -183,12 +183,10 @@ public class Grid : MonoBehaviour
 		{
 			for (int i = 0; i < Plan.Plans[0].node.GetLength(0); i++)
 			{
-				string temp = str;
-				str = temp + Plan.Plans[0].node[i, 0] + "|" + Plan.Plans[0].node[i, 1] + "|" + (int)Plan.Plans[0].blocks[i].blockType;
+				str = str + Plan.Plans[0].node[i, 0] + "|" + Plan.Plans[0].node[i, 1] + "|" + (int)Plan.Plans[0].blocks[i].blockType;
 				if(Plan.Plans[0].blocks[i].materialImg.activeSelf)
 				{
-					temp = str;
-					str = temp + "|" + (Plan.Plans[0].blocks[i].materialImg.GetComponent<Image>().sprite.ToString().Split(' '))[0] + "|" + Plan.index;
+					str = str + "|" + (Plan.Plans[0].blocks[i].materialImg.GetComponent<Image>().sprite.ToString().Split(' '))[0] + "|" + Plan.index;
 				}
 				str += " ";
 			}
@@ -201,15 +199,13 @@ public class Grid : MonoBehaviour
 			{
 				if(material.Contains(grid))
 				{
-					string temp = str;
-					str = temp + grid.X + "|" + grid.Y + "|" + (int)grid.blockType + "|" +1+ "|" + (grid.flyImg.GetComponent<Image>().sprite.ToString().Split(' '))[0];
+					str = str + grid.X + "|" + grid.Y + "|" + (int)grid.blockType + "|" +1+ "|" + (grid.flyImg.GetComponent<Image>().sprite.ToString().Split(' '))[0];
 					str = str + "|" + (grid.materialImg.GetComponent<Image>().sprite.ToString().Split(' '))[0];
 					str += " ";
 				}
 				else
 				{
-					string temp = str;
-					str = temp + grid.X + "|" + grid.Y + "|" + (int)grid.blockType + "|" + 0;
+					str = str + grid.X + "|" + grid.Y + "|" + (int)grid.blockType + "|" + 0;
 					str += " ";
 				}
 
@@ -248,12 +244,12 @@ public class Grid : MonoBehaviour
 
 		string str = sr.ReadLine();
 		string[] allstr = str.Split('n');
-		int[,] a = new int[allstr.Length, 2];
+		int[,] node = new int[allstr.Length, 2];
 		for (int i = 0; i < allstr.Length; i++)
 		{
 			string[] li = allstr[i].Split('|');
-			a[i, 0] = int.Parse(li[0]);
-			a[i, 1] = int.Parse(li[1]);
+			node[i, 0] = int.Parse(li[0]);
+			node[i, 1] = int.Parse(li[1]);
 			Plan.Plans[0].blocks[i].SetType((Block.BlockType)int.Parse(li[2]));
 			if (li.Length > 3 && !Launch.restart)
 			{
@@ -265,7 +261,7 @@ public class Grid : MonoBehaviour
 				Plan.index = int.Parse(li[4]);
 			}
 		}
-		Plan.Plans[0].node = a;
+		Plan.Plans[0].node = node;
 		Plan.Plans[0].refresh();
 
 		str = sr.ReadToEnd();
@@ -289,9 +285,9 @@ public class Grid : MonoBehaviour
 	public void ChangeImg(Sprite fly, Sprite material)
 	{
 		flyImg.GetComponent<Image>().sprite = fly;
-		flyImg.transform.localPosition = new Vector3(0, 0, 0);
+		flyImg.transform.localPosition = Vector3.zero;
 		materialImg.GetComponent<Image>().sprite = material;
-		materialImg.transform.localPosition = new Vector3(0, 0, 0);
+		materialImg.transform.localPosition = Vector3.zero;
 	}
 	public void HideImg()
 	{
@@ -300,7 +296,7 @@ public class Grid : MonoBehaviour
 	public void ShowImg()
 	{
 		materialImg.transform.localScale = Vector3.one;
-		materialImg.transform.localPosition = new Vector3(0, 0, 0);
+		materialImg.transform.localPosition = Vector3.zero;
 		materialImg.SetActive(true);
 	}
 }

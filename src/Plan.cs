@@ -490,7 +490,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         }
     }
 
-    IEnumerator checkMerge(Grid g,bool merge)
+    IEnumerator checkMerge(Grid g,bool isA)
     {
         Grid.tempSame.Clear();
         g.FindSame();
@@ -498,16 +498,16 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         if (Grid.tempSame.Count > 2)
         {
             Block.BlockType bt = g.blockType;
-            foreach(var temp in Grid.tempSame)
+            foreach(var sameGrid in Grid.tempSame)
             {
-                if(Grid.material.Contains(temp))
+                if(Grid.material.Contains(sameGrid))
                 {
-                    int i = GamePanel.instance.FindIndex(temp.flyImg.GetComponent<Image>().sprite);
+                    int i = GamePanel.instance.FindIndex(sameGrid.flyImg.GetComponent<Image>().sprite);
                     GamePanel.instance.stuffCount[i]++;
-                    temp.transform.SetAsLastSibling();
-                    temp.materialImg.SetActive(false);
-                    Effect.CollectMaterial(temp.flyImg, GamePanel.instance.stuffTf[i]);
-                    Grid.material.Remove(temp);
+                    sameGrid.transform.SetAsLastSibling();
+                    sameGrid.materialImg.SetActive(false);
+                    Effect.CollectMaterial(sameGrid.flyImg, GamePanel.instance.stuffTf[i]);
+                    Grid.material.Remove(sameGrid);
 
                     if(StuffHelper.clothID != -1 && GamePanel.instance.finishCollect[i] == false)
                     {
@@ -516,16 +516,16 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                     }
                 }
 
-                if (temp != g)
+                if (sameGrid != g)
                 {
-                    Effect.Create1(temp.blockType, temp.transform.position, g.transform.position);
-                    temp.SetSprite(Block.BlockType.none);
+                    Effect.Create1(sameGrid.blockType, sameGrid.transform.position, g.transform.position);
+                    sameGrid.SetSprite(Block.BlockType.none);
                 }
             }
             int add = count * (int)bt;
             if (++bt > Block.BlockType.s)
             {
-                if (merge)
+                if (isA)
                     mergeA = false;
                 else
                     mergeB = false;
@@ -549,14 +549,14 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 add = 0;
                 int x = g.X - 1;
                 int y = g.Y - 1;
-                int temp = 0;
+                int bombScore = 0;
                 if (!Grid.OutIndex(x, y) && Grid.Grids[x, y] != null && !Grid.Grids[x, y].empty)
                 {
                     InBombGridMaterial(x, y);
 
-                    temp = (int)Grid.Grids[x, y].blockType * 2;
-                    ScoreTag.Create(Grid.Grids[x, y].transform.position, "+" + temp);
-                    add += temp;
+                    bombScore = (int)Grid.Grids[x, y].blockType * 2;
+                    ScoreTag.Create(Grid.Grids[x, y].transform.position, "+" + bombScore);
+                    add += bombScore;
                     Effect.Create2(Grid.Grids[x, y].blockType, Grid.Grids[x, y].transform.position);
                     Grid.Grids[x, y].SetSprite(Block.BlockType.none);
                 }
@@ -566,9 +566,9 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 {
                     InBombGridMaterial(x, y);
 
-                    temp = (int)Grid.Grids[x, y].blockType * 2;
-                    ScoreTag.Create(Grid.Grids[x, y].transform.position, "+" + temp);
-                    add += temp;
+                    bombScore = (int)Grid.Grids[x, y].blockType * 2;
+                    ScoreTag.Create(Grid.Grids[x, y].transform.position, "+" + bombScore);
+                    add += bombScore;
                     Effect.Create2(Grid.Grids[x, y].blockType, Grid.Grids[x, y].transform.position);
                     Grid.Grids[x, y].SetSprite(Block.BlockType.none);
                 }
@@ -578,9 +578,9 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 {
                     InBombGridMaterial(x, y);
 
-                    temp = (int)Grid.Grids[x, y].blockType * 2;
-                    ScoreTag.Create(Grid.Grids[x, y].transform.position, "+" + temp);
-                    add += temp;
+                    bombScore = (int)Grid.Grids[x, y].blockType * 2;
+                    ScoreTag.Create(Grid.Grids[x, y].transform.position, "+" + bombScore);
+                    add += bombScore;
                     Effect.Create2(Grid.Grids[x, y].blockType, Grid.Grids[x, y].transform.position);
                     Grid.Grids[x, y].SetSprite(Block.BlockType.none);
                 }
@@ -590,9 +590,9 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 {
                     InBombGridMaterial(x, y);
 
-                    temp = (int)Grid.Grids[x, y].blockType * 2;
-                    ScoreTag.Create(Grid.Grids[x, y].transform.position, "+" + temp);
-                    add += temp;
+                    bombScore = (int)Grid.Grids[x, y].blockType * 2;
+                    ScoreTag.Create(Grid.Grids[x, y].transform.position, "+" + bombScore);
+                    add += bombScore;
                     Effect.Create2(Grid.Grids[x, y].blockType, Grid.Grids[x, y].transform.position);
                     Grid.Grids[x, y].SetSprite(Block.BlockType.none);
                 }
@@ -602,9 +602,9 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 {
                     InBombGridMaterial(x, y);
 
-                    temp = (int)Grid.Grids[x, y].blockType * 2;
-                    ScoreTag.Create(Grid.Grids[x, y].transform.position, "+" + temp);
-                    add += temp;
+                    bombScore = (int)Grid.Grids[x, y].blockType * 2;
+                    ScoreTag.Create(Grid.Grids[x, y].transform.position, "+" + bombScore);
+                    add += bombScore;
                     Effect.Create2(Grid.Grids[x, y].blockType, Grid.Grids[x, y].transform.position);
                     Grid.Grids[x, y].SetSprite(Block.BlockType.none);
                 }
@@ -614,9 +614,9 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
                 {
                     InBombGridMaterial(x, y);
 
-                    temp = (int)Grid.Grids[x, y].blockType * 2;
-                    ScoreTag.Create(Grid.Grids[x, y].transform.position, "+" + temp);
-                    add += temp;
+                    bombScore = (int)Grid.Grids[x, y].blockType * 2;
+                    ScoreTag.Create(Grid.Grids[x, y].transform.position, "+" + bombScore);
+                    add += bombScore;
                     Effect.Create2(Grid.Grids[x, y].blockType, Grid.Grids[x, y].transform.position);
                     Grid.Grids[x, y].SetSprite(Block.BlockType.none);
                 }
@@ -628,7 +628,7 @@ public class Plan : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         }
         else
         {
-            if (merge)
+            if (isA)
             {
                 mergeA = false;
             }

@@ -35,13 +35,13 @@ public class TipGrid : MonoBehaviour {
         {
             Global.MaxType = (int)type;
         }
-        if ((int)type == 0)
+        if (type == Block.BlockType.none)
         {
-            image.color = new Color(1,1,1);
+            image.color = Color.white;
         }
         else
         {
-            image.color = new Color(1, 1, 1);
+            image.color = Color.white;
         }
         
     }
@@ -62,10 +62,8 @@ public class TipGrid : MonoBehaviour {
         //销毁旧的网格对象
         if (Grids != null)
         {
-            TipGrid grid = null;
-            foreach (var cell in Grids)
+            foreach (TipGrid grid in Grids)
             {
-                grid = cell;
                 if (grid != null)
                 {
                     GameObject.Destroy(grid.gameObject);
@@ -85,7 +83,7 @@ public class TipGrid : MonoBehaviour {
                 y = leftY + z * 2;
                 Vector3 pos = Vector3.up * (halfDia - x) * H + Vector3.left * (halfDia - leftY * 0.5f - z) * W;
 
-                Grids[x, y] = (GameObject.Instantiate(PREFAB, pos, Quaternion.identity) as GameObject).GetComponent<TipGrid>();
+                Grids[x, y] = GameObject.Instantiate(PREFAB, pos, Quaternion.identity).GetComponent<TipGrid>();
                 Grids[x, y].transform.SetParent(Parent, false);
                 Grids[x, y].X = x;
                 Grids[x, y].Y = y;

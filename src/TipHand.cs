@@ -72,7 +72,7 @@ public class TipHand : MonoBehaviour
             go.transform.SetSiblingIndex(transform.GetSiblingIndex()-1);
             go.transform.DOScale(Vector3.one * 1.2f, 0.5f);
             go.GetComponent<CanvasGroup>().DOFade(0.5f, 0.5f).OnComplete(() => { Destroy(go); });
-        }); ;
+        });
         scaleTween = transform.DOScale(Vector3.one * 0.9f, time).ChangeStartValue(Vector3.one).SetAutoKill(false);
     }
     public void Pause()
