@@ -325,7 +325,7 @@ public class GamePanel : PanelLogic
         //本次分数段情况 分数;分数;分数
         string[] scores = currentScoreInfo.Points.Split(';');
         //获得的材料种类
-        stuffSp = StuffHelper.SetSprite(indexes);
+        stuffSp = StuffHelper.GetSprites(indexes);
         stuff = gameObject.FindChild("Stuff");
         int chajia= currentScoreInfo.Max - currentScoreInfo.Min;
         for (int i = 0; i < 3; i++)

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class LoadingPanel : PanelLogic {
     Text text;
     Slider slider;
-    private int value;
+    private int percent;
     public LoadingPanel():base("LoadingPanel")
     {
     }
@@ -31,17 +31,17 @@ public class LoadingPanel : PanelLogic {
     {
         if (time == 0)
         {
-            value = (int)(target * 100);
-            text.text = value + "%";
-            slider.value = value / 100f;
+            percent = (int)(target * 100);
+            text.text = percent + "%";
+            slider.value = percent / 100f;
         }else
         {
-            int tempScore = value;
-            value = (int)(target * 100);
-            DOTween.To(() => tempScore, x => tempScore = x, value, time).OnUpdate(() =>
+            int shownPercent = percent;
+            percent = (int)(target * 100);
+            DOTween.To(() => shownPercent, x => shownPercent = x, percent, time).OnUpdate(() =>
             {
-                text.text = tempScore + "%";
-                slider.value = tempScore / 100f;
+                text.text = shownPercent + "%";
+                slider.value = shownPercent / 100f;
             });
         }
     }

@@ -33,14 +33,14 @@ public class Pet
 		{
 			// Iterates a copy because ChangeCloth writes to wearing, and changing the dictionary
 			// while enumerating it would throw.
-			Dictionary<int, int> dictionary = new Dictionary<int, int>(this.wearing);
-			foreach (KeyValuePair<int, int> current in dictionary)
+			Dictionary<int, int> wearingCopy = new Dictionary<int, int>(this.wearing);
+			foreach (KeyValuePair<int, int> slot in wearingCopy)
 			{
-				if (Player.instance.deletedCloth.Contains(current.Value))
+				if (Player.instance.deletedCloth.Contains(slot.Value))
 				{
 					// The slot holds a deleted id, so it is set to 0 and the default refill below
 					// may replace it.
-					this.ChangeCloth((ClothType)current.Key, 0);
+					this.ChangeCloth((ClothType)slot.Key, 0);
 				}
 			}
 		}
@@ -50,22 +50,22 @@ public class Pet
 	{
 		if (type == ClothType.Shirt || type == ClothType.Trousers)
 		{
-			if (this.wearing.ContainsKey(1) && this.wearing[1] != 0)
+			if (this.wearing.ContainsKey((int)ClothType.Dress) && this.wearing[(int)ClothType.Dress] != 0)
 			{
-				this.wearing[1] = 0;
+				this.wearing[(int)ClothType.Dress] = 0;
 				this.onClothChanged(ClothType.Dress, 0);
 			}
 		}
 		if (type == ClothType.Dress)
 		{
-			if (this.wearing.ContainsKey(3) && this.wearing[3] != 0)
+			if (this.wearing.ContainsKey((int)ClothType.Shirt) && this.wearing[(int)ClothType.Shirt] != 0)
 			{
-				this.wearing[3] = 0;
+				this.wearing[(int)ClothType.Shirt] = 0;
 				this.onClothChanged(ClothType.Shirt, 0);
 			}
-			if (this.wearing.ContainsKey(4) && this.wearing[4] != 0)
+			if (this.wearing.ContainsKey((int)ClothType.Trousers) && this.wearing[(int)ClothType.Trousers] != 0)
 			{
-				this.wearing[4] = 0;
+				this.wearing[(int)ClothType.Trousers] = 0;
 				this.onClothChanged(ClothType.Trousers, 0);
 			}
 		}
@@ -82,26 +82,26 @@ public class Pet
 		}
 		// Example: a dress in slot 1 and ChangeCloth(Shirt, 7) gives slot 1 = 0, slot 3 = 7 and
 		// slot 4 = 10001, since trousers was empty and no dress remains.
-		if (!this.wearing.ContainsKey(4) || this.wearing[4] == 0)
+		if (!this.wearing.ContainsKey((int)ClothType.Trousers) || this.wearing[(int)ClothType.Trousers] == 0)
 		{
-			if (!this.wearing.ContainsKey(1) || this.wearing[1] == 0)
+			if (!this.wearing.ContainsKey((int)ClothType.Dress) || this.wearing[(int)ClothType.Dress] == 0)
 			{
 				this.onClothChanged(ClothType.Trousers, 10001);
-				this.wearing[4] = 10001;
+				this.wearing[(int)ClothType.Trousers] = 10001;
 			}
 		}
-		if (!this.wearing.ContainsKey(3) || this.wearing[3] == 0)
+		if (!this.wearing.ContainsKey((int)ClothType.Shirt) || this.wearing[(int)ClothType.Shirt] == 0)
 		{
-			if (!this.wearing.ContainsKey(1) || this.wearing[1] == 0)
+			if (!this.wearing.ContainsKey((int)ClothType.Dress) || this.wearing[(int)ClothType.Dress] == 0)
 			{
 				this.onClothChanged(ClothType.Shirt, 10000);
-				this.wearing[3] = 10000;
+				this.wearing[(int)ClothType.Shirt] = 10000;
 			}
 		}
-		if (!this.wearing.ContainsKey(0) || this.wearing[0] == 0)
+		if (!this.wearing.ContainsKey((int)ClothType.Hair) || this.wearing[(int)ClothType.Hair] == 0)
 		{
 			this.onClothChanged(ClothType.Hair, 10002);
-			this.wearing[0] = 10002;
+			this.wearing[(int)ClothType.Hair] = 10002;
 		}
 	}
 
@@ -127,47 +127,47 @@ public class Pet
 
 		// Gathers the worn slots first, so that wearing is not written to while it is being
 		// enumerated.
-		Dictionary<int, int> dictionary = new Dictionary<int, int>();
-		foreach (KeyValuePair<int, int> current in this.wearing)
+		Dictionary<int, int> wornSlots = new Dictionary<int, int>();
+		foreach (KeyValuePair<int, int> slot in this.wearing)
 		{
-			if (current.Value != 0)
+			if (slot.Value != 0)
 			{
-				dictionary[current.Key] = 0;
+				wornSlots[slot.Key] = 0;
 			}
 		}
-		foreach (KeyValuePair<int, int> current in dictionary)
+		foreach (KeyValuePair<int, int> slot in wornSlots)
 		{
-			this.wearing[current.Key] = 0;
-			this.onClothChanged((ClothType)current.Key, 0);
+			this.wearing[slot.Key] = 0;
+			this.onClothChanged((ClothType)slot.Key, 0);
 		}
-		this.wearing[4] = 10001;
+		this.wearing[(int)ClothType.Trousers] = 10001;
 		this.onClothChanged(ClothType.Trousers, 10001);
-		this.wearing[3] = 10000;
+		this.wearing[(int)ClothType.Shirt] = 10000;
 		this.onClothChanged(ClothType.Shirt, 10000);
-		this.wearing[0] = 10002;
+		this.wearing[(int)ClothType.Hair] = 10002;
 		this.onClothChanged(ClothType.Hair, 10002);
 	}
 
 	public void AfterInit()
 	{
 		// Applies the same defaults as ChangeCloth but raises no onClothChanged events.
-		if (!this.wearing.ContainsKey(4) || this.wearing[4] == 0)
+		if (!this.wearing.ContainsKey((int)ClothType.Trousers) || this.wearing[(int)ClothType.Trousers] == 0)
 		{
-			if (!this.wearing.ContainsKey(1) || this.wearing[1] == 0)
+			if (!this.wearing.ContainsKey((int)ClothType.Dress) || this.wearing[(int)ClothType.Dress] == 0)
 			{
-				this.wearing[4] = 10001;
+				this.wearing[(int)ClothType.Trousers] = 10001;
 			}
 		}
-		if (!this.wearing.ContainsKey(3) || this.wearing[3] == 0)
+		if (!this.wearing.ContainsKey((int)ClothType.Shirt) || this.wearing[(int)ClothType.Shirt] == 0)
 		{
-			if (!this.wearing.ContainsKey(1) || this.wearing[1] == 0)
+			if (!this.wearing.ContainsKey((int)ClothType.Dress) || this.wearing[(int)ClothType.Dress] == 0)
 			{
-				this.wearing[3] = 10000;
+				this.wearing[(int)ClothType.Shirt] = 10000;
 			}
 		}
-		if (!this.wearing.ContainsKey(0) || this.wearing[0] == 0)
+		if (!this.wearing.ContainsKey((int)ClothType.Hair) || this.wearing[(int)ClothType.Hair] == 0)
 		{
-			this.wearing[0] = 10002;
+			this.wearing[(int)ClothType.Hair] = 10002;
 		}
 	}
 }

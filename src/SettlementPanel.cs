@@ -33,11 +33,11 @@ public class SettlementPanel : PanelLogic
     RectTransform settlementPanelTarget;
     Button shareHighScore;
 
-    bool isReview = false;
+    bool isReviving = false;
     /// <summary>
     /// 是否可已复活
     /// </summary>
-    bool canReview;
+    bool canRevive;
     Image settlementPanelShareImage;
     /// <summary>
     /// 继续游戏
@@ -87,11 +87,11 @@ public class SettlementPanel : PanelLogic
             });
         }, ButtonAniType.none, false, false);
 
-        isReview = false;
+        isReviving = false;
         promptText = gameObject.FindChild("promptText");
         coinReviveBtn = gameObject.FindChild("CoinReviveBtn");
         videoReviveBtn = gameObject.FindChild("VideoReviveBtn");
-        canReview = PlayerPrefs.GetInt("revievcount") == 1;
+        canRevive = PlayerPrefs.GetInt("revievcount") == 1;
         _name = gameObject.FindChild<Text>("LevelName");
         expSlider = gameObject.FindChild<Slider>("Slider");
         expText = gameObject.FindChild<Text>("ExpText");
@@ -142,13 +142,13 @@ public class SettlementPanel : PanelLogic
         promptText.SetActive(false);
         if ( LORVOTEC.Instance.GetAdLocState() != AdLocation.AdLocState.Open || Application.internetReachability == NetworkReachability.NotReachable)
         {
-            coinReviveBtn.SetActive(canReview);
+            coinReviveBtn.SetActive(canRevive);
             videoReviveBtn.SetActive(false);
         }
         else
         {
             coinReviveBtn.SetActive(false);
-            videoReviveBtn.SetActive(canReview);
+            videoReviveBtn.SetActive(canRevive);
         }
     }
 
@@ -210,7 +210,7 @@ public class SettlementPanel : PanelLogic
     void VideoRevive()
     {
         LORVOTEC.Instance.AnalyzeEvent("Advertising revival");
-        isReview = true;
+        isReviving = true;
         if (LORVOTEC.Instance.IsIncentReady())
         {
             LORVOTEC.Instance.ShowIncent(Revive);
@@ -418,12 +418,12 @@ public class SettlementPanel : PanelLogic
 
         float coinSpeed = addcoin / 100f;
         if (coinSpeed == 0) coinSpeed = 0.1f;
-        int tempScore = Player.instance.GetCoinInt();
+        int shownCoin = Player.instance.GetCoinInt();
 
-        int endValue = tempScore + addcoin;
-        DOTween.To(() => tempScore, x => tempScore = x, endValue, coinSpeed).OnUpdate(() =>
+        int endValue = shownCoin + addcoin;
+        DOTween.To(() => shownCoin, x => shownCoin = x, endValue, coinSpeed).OnUpdate(() =>
         {
-            coinText.text = tempScore.ToString();
+            coinText.text = shownCoin.ToString();
         });
 
         int level = Player.instance.MaxLevel;
@@ -493,7 +493,7 @@ public class SettlementPanel : PanelLogic
     }
     private void OnApplicationPause(bool state)
     {
-        if (isReview || bshare)
+        if (isReviving || bshare)
         {
             return;
         }

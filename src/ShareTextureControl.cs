@@ -116,12 +116,12 @@ public class ShareTextureControl : MonoBehaviour {
     private Texture2D CaptureCamera()
     {
         // 获取摄像机的目标RenderTexture  
-        RenderTexture currentRatt = TextureCamera.targetTexture;
+        RenderTexture renderTarget = TextureCamera.targetTexture;
         // 创建一个裁剪画布  
         Rect rect = new Rect(0, 0, 640, 1136);
         // 激活这个rt, 并从中中读取像素。  
         TextureCamera.Render();
-        RenderTexture.active = currentRatt;
+        RenderTexture.active = renderTarget;
         Texture2D screenShot = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
         screenShot.ReadPixels(rect, 0, 0);
         screenShot.Apply();

@@ -47,10 +47,8 @@ public class ShareTextureGrid : MonoBehaviour {
         //销毁旧的网格对象
         if (Grids != null)
         {
-            ShareTextureGrid grid = null;
-            foreach (var cell in Grids)
+            foreach (ShareTextureGrid grid in Grids)
             {
-                grid = cell;
                 if (grid != null)
                 {
                     GameObject.Destroy(grid.gameObject);
@@ -70,7 +68,7 @@ public class ShareTextureGrid : MonoBehaviour {
                 y = leftY + z * 2;
                 Vector3 pos = Vector3.up * (halfDia - x) * H + Vector3.left * (halfDia - leftY * 0.5f - z) * W;
 
-                Grids[x, y] = (GameObject.Instantiate(PREFAB, pos, Quaternion.identity) as GameObject).GetComponent<ShareTextureGrid>();
+                Grids[x, y] = GameObject.Instantiate(PREFAB, pos, Quaternion.identity).GetComponent<ShareTextureGrid>();
                 Grids[x, y].transform.SetParent(Parent,false);
                 Grids[x, y].X = x;
                 Grids[x, y].Y = y;
@@ -85,10 +83,8 @@ public class ShareTextureGrid : MonoBehaviour {
     {
         if (Grid.Grids != null)
         {
-            Grid grid = null;
-            foreach (var item in Grid.Grids)
+            foreach (Grid grid in Grid.Grids)
             {
-                grid = item;
                 if (grid != null)
                 {
                     Grids[grid.X, grid.Y].SetSprite(grid.blockType);

@@ -31,15 +31,15 @@ public class SignInPanel : PanelLogic
         {
             signRoot[i] = gameObject.FindChild(UtilTools.StringBuilder(i + 1));
 
-            GameObject temp = signRoot[i];
+            GameObject dayRoot = signRoot[i];
             DayState daystate = CheckDayState(i);
 
-            temp.FindChild("HasGet").SetActive(daystate == DayState.signed);
-            temp.FindChild("Get").SetActive(daystate == DayState.canSign);
+            dayRoot.FindChild("HasGet").SetActive(daystate == DayState.signed);
+            dayRoot.FindChild("Get").SetActive(daystate == DayState.canSign);
 
-            BindButton(temp.FindChild<Button>("Get"), () =>
+            BindButton(dayRoot.FindChild<Button>("Get"), () =>
             {
-                Sign(temp);
+                Sign(dayRoot);
             }, ButtonAniType.shake, true);
         }
     }

@@ -34,26 +34,26 @@ public class StuffHelper
         rate.Clear();
     }
 
-    public static int[] GetDisorderBytes(int[] byt)
+    public static int[] GetDisorderBytes(int[] values)
     {
         int i = 1;
-        int len = byt.Length;
+        int len = values.Length;
         int f = 0;
         int tmp = 0;
         while (i != len)
         {
             int rand = Random.Range(i++, len);
-            tmp = byt[f];
-            byt[f] = byt[rand];
-            byt[rand] = tmp;
+            tmp = values[f];
+            values[f] = values[rand];
+            values[rand] = tmp;
             f++;
         }
-        int[] hurt = new int[3];
+        int[] firstThree = new int[3];
         for (int j = 0; j < 3; j++)
         {
-            hurt[j] = byt[j];
+            firstThree[j] = values[j];
         }
-        return hurt;
+        return firstThree;
     }
     private static Dictionary<int, int> necessaryMa = new Dictionary<int, int>();
 
@@ -199,38 +199,36 @@ public class StuffHelper
     public static void NeedStuff(ClothInfo data)
     {
         clothID = data.ID;
-        string owenItems = data.NeedItems;
-        string[] owenItemsInfo = owenItems.Split(';');
-        for (int i = 0; i < owenItemsInfo.Length; i++)
+        string[] needItemsInfo = data.NeedItems.Split(';');
+        for (int i = 0; i < needItemsInfo.Length; i++)
         {
-            int necCount = int.Parse(owenItemsInfo[i].Split(':')[1]);
+            int necCount = int.Parse(needItemsInfo[i].Split(':')[1]);
 
             int ownNum = 0;
-            string ID = owenItemsInfo[i].Split(':')[0];
+            string itemId = needItemsInfo[i].Split(':')[0];
 
-            Player.instance.items.TryGetValue(ID, out ownNum);
+            Player.instance.items.TryGetValue(itemId, out ownNum);
 
             if (necCount - ownNum > 0)
             {
-                StuffHelper.ID.Add(int.Parse(ID) % 100);
+                missingStuff.Add(int.Parse(itemId) % 100);
             }
         }
     }
 
-    public static List<int> ID = new List<int>();
+    public static List<int> missingStuff = new List<int>();
 
-    public static int CheckNum(string ID)
+    public static int CheckNum(string itemId)
     {
         ClothInfo data = TemplateManager.GetTemplateData<ClothInfoData>().GetTemplate(clothID);
-        string owenItems = data.NeedItems;
-        string[] owenItemsInfo = owenItems.Split(';');
-        for (int i = 0; i < owenItemsInfo.Length; i++)
+        string[] needItemsInfo = data.NeedItems.Split(';');
+        for (int i = 0; i < needItemsInfo.Length; i++)
         {
             int ownNum = 0;
-            string id = owenItemsInfo[i].Split(':')[0];
-            if (ID == id)
+            string id = needItemsInfo[i].Split(':')[0];
+            if (itemId == id)
             {
-                int necCount = int.Parse(owenItemsInfo[i].Split(':')[1]);
+                int necCount = int.Parse(needItemsInfo[i].Split(':')[1]);
                 Player.instance.items.TryGetValue(id, out ownNum);
                 for (int j = 0; j < 3; j++)
                 {
@@ -254,7 +252,7 @@ public class StuffHelper
         return 0;
     }
 
-    public static Sprite[] SetSprite(int[] n)
+    public static Sprite[] GetSprites(int[] n)
     {
         Sprite[] sprites = new Sprite[3];
 
@@ -271,7 +269,7 @@ public class StuffHelper
         return sprites;
     }
 
-    public static Sprite[] SetBorderSprite(int[] n)
+    public static Sprite[] GetBorderSprites(int[] n)
     {
         Sprite[] sprites = new Sprite[3];
 
