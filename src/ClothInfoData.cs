@@ -21,7 +21,7 @@ public class ClothInfoData : TemplateDict<int,ClothInfo>
             {
                 continue;
             }
-            if (data[i].Gender == 1)
+            if (data[i].Gender == (int)Gender.MALE)
             {
                 if (!maleCloth.ContainsKey(data[i].Level))
                 { 

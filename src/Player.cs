@@ -204,7 +204,7 @@ public class Player{
 
     public void AddClothByGender(ClothInfo info)
     {
-        if (info.Gender == 1)
+        if (info.Gender == (int)Gender.MALE)
         {
             if (!maleClothes.ContainsKey((ClothType)info.Type))
             {

@@ -10,36 +10,36 @@ public class PluginXmlUtil
     {
         using (StringReader sr = new StringReader(xml))
         {
-            XmlSerializer xmldes = new XmlSerializer(type);
-            return xmldes.Deserialize(sr);
+            XmlSerializer serializer = new XmlSerializer(type);
+            return serializer.Deserialize(sr);
         }
     }
 
     public static object Deserialize(Type type, Stream stream)
     {
-        XmlSerializer xmldes = new XmlSerializer(type);
-        return xmldes.Deserialize(stream);
+        XmlSerializer serializer = new XmlSerializer(type);
+        return serializer.Deserialize(stream);
     }
 
     public static String Serializer(Type type, object obj)
     {
-        MemoryStream Stream = new MemoryStream();
-        XmlSerializer xml = new XmlSerializer(type);
+        MemoryStream stream = new MemoryStream();
+        XmlSerializer serializer = new XmlSerializer(type);
         try
         {
             //序列化对象  
-            xml.Serialize(Stream, obj);
+            serializer.Serialize(stream, obj);
         }
         catch (InvalidOperationException)
         {
             throw;
         }
-        Stream.Position = 0;
-        StreamReader sr = new StreamReader(Stream);
+        stream.Position = 0;
+        StreamReader sr = new StreamReader(stream);
         string str = sr.ReadToEnd();
 
         sr.Dispose();
-        Stream.Dispose();
+        stream.Dispose();
 
         return str;
     }

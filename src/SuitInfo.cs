@@ -61,11 +61,11 @@ public class SuitInfo : ITemplate<int>
 
     public void Init() 
     {
-        string[] temp = SuitContains.Split(';');
-        clothes = new int[temp.Length];
-        for (int i = 0; i < temp.Length; i++)
+        string[] clothIds = SuitContains.Split(';');
+        clothes = new int[clothIds.Length];
+        for (int i = 0; i < clothIds.Length; i++)
         {
-            clothes[i] = UtilTools.IntParse(temp[i], 0);
+            clothes[i] = UtilTools.IntParse(clothIds[i], 0);
         }
     }
 }

@@ -41,35 +41,35 @@ public class TemplateDict<K, T> : TemplateData
         List<T> newMData = new List<T>();
         if (text.Contains("="))
         {
-            string[] sArray = text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
-            for (int i = 0; i < sArray.Length; i++)
+            string[] lines = text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < lines.Length; i++)
             {
                 T tData = Activator.CreateInstance<T>();
                 Type type = tData.GetType();
-                string[] pp = sArray[i].Split(new string[] { "=" }, 2, StringSplitOptions.RemoveEmptyEntries);
-                if (pp.Length == 2)
+                string[] keyValue = lines[i].Split(new string[] { "=" }, 2, StringSplitOptions.RemoveEmptyEntries);
+                if (keyValue.Length == 2)
                 {
-                    System.Reflection.PropertyInfo property = type.GetProperty("Key");//获取指定名称的属性
-                    property.SetValue(tData, pp[0], null);//给对象的属性赋值
-                    System.Reflection.PropertyInfo property2 = type.GetProperty("Value");//获取指定名称的属性
-                    property2.SetValue(tData, pp[1].Replace("[n]", "\n"), null);//给对象的属性赋值
+                    System.Reflection.PropertyInfo keyProperty = type.GetProperty("Key");//获取指定名称的属性
+                    keyProperty.SetValue(tData, keyValue[0], null);//给对象的属性赋值
+                    System.Reflection.PropertyInfo valueProperty = type.GetProperty("Value");//获取指定名称的属性
+                    valueProperty.SetValue(tData, keyValue[1].Replace("[n]", "\n"), null);//给对象的属性赋值
                     newMData.Add(tData);
                 }
             }
         }
         else
         {
-            string[] sArray = text.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-            for (int i = 0; i < sArray.Length; i++)
+            string[] lines = text.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < lines.Length; i++)
             {
                 T tData = Activator.CreateInstance<T>();
                 Type type = tData.GetType();
 
-                System.Reflection.PropertyInfo property = type.GetProperty("Key");//获取指定名称的属性
-                property.SetValue(tData, sArray[i], null);//给对象的属性赋值
+                System.Reflection.PropertyInfo keyProperty = type.GetProperty("Key");//获取指定名称的属性
+                keyProperty.SetValue(tData, lines[i], null);//给对象的属性赋值
 
-                System.Reflection.PropertyInfo property2 = type.GetProperty("Value");//获取指定名称的属性
-                property2.SetValue(tData, sArray[i], null);//给对象的属性赋值
+                System.Reflection.PropertyInfo valueProperty = type.GetProperty("Value");//获取指定名称的属性
+                valueProperty.SetValue(tData, lines[i], null);//给对象的属性赋值
                 newMData.Add(tData);
             }
         }

@@ -201,7 +201,7 @@ public sealed class UIManager : MonoBehaviour
     private static void BaseLoadPanel(string panelName, bool isShow, object[] showParams = null)
     {
         loadingPanels[panelName] = true;
-        string path = "Prefabs/" + panelName;
+        string path = ResourceDefine.UIPath + panelName;
         ResourceManager.LoadRes(path, (args) =>
         {
             if (args[0] == null)

@@ -1,4 +1,4 @@
-// Rules of the first commit's own code that need no scene: tables, the bag, dressing, coins and experience.
+// Rules of the game's own code that need no scene: tables, the bag, dressing, coins and experience.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -56,7 +56,7 @@ namespace MiteTo.Dralatra.Templates {
             }
             for (int i = 0; i < tableNeedtoLoad.Count; i++)
             {
-                string strPath = "Tables/" + tableNeedtoLoad[i];
+                string strPath = ResourceDefine.TablePath + tableNeedtoLoad[i];
 
                 Action<object[]> loadCallback = new Action<object[]>(
                         (args) =>
@@ -64,8 +64,7 @@ namespace MiteTo.Dralatra.Templates {
                             try
                             {
                                 TemplateData item = (TemplateData)args[0];
-                                string strPathInCache = item.name;
-                                CacheObjects.PushForeverCache(strPathInCache, item);
+                                CacheObjects.PushForeverCache(item.name, item);
                                 Type type = item.GetType();
                                 // The first table loaded for a given runtime type wins; a later
                                 // one of the same type is cached but not registered.
@@ -99,19 +98,19 @@ namespace MiteTo.Dralatra.Templates {
             }
         }
 
-        private void OnStringFileLoaded(int iTotal, bool[] args)
+        private void OnStringFileLoaded(int iTotal, bool[] loadStatus)
         {
-            int iLoad = 0;
-            for (int i = 0; i < args.Length; i++)
+            int loadedCount = 0;
+            for (int i = 0; i < loadStatus.Length; i++)
             {
-                if (args[i])
+                if (loadStatus[i])
                 {
-                    iLoad++;
+                    loadedCount++;
                 }
             }
 
             // Completion fires only when every slot is true, which happens on the last callback.
-            if ( iLoad == args.Length)
+            if ( loadedCount == loadStatus.Length)
             {
                 if (completeCallback != null)
                 {
