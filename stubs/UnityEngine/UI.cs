@@ -72,13 +72,11 @@ namespace UnityEngine.Events
 namespace UnityEngine.EventSystems
 {
     public class BaseEventData { }
-    public enum PointerInputButton { Left, Right, Middle }
     public class PointerEventData : BaseEventData
     {
         public Vector2 position, delta, pressPosition;
         public GameObject pointerPress, pointerDrag, pointerEnter;
         public bool dragging;
-        public PointerInputButton button;
         public PointerEventData(EventSystem es) { }
     }
     public interface IEventSystemHandler { }
